@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class GameMode
+{
+    public enum gamemode {EXPLORATION, TOURNAMENT}
+}

@@ -1,0 +1,6 @@
+public enum LineOverflowMode
+{
+    Round,
+    Shrink,
+    Extend
+}

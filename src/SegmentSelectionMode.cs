@@ -1,0 +1,5 @@
+public enum SegmentSelectionMode
+{
+    RoundRobin,
+    Random
+}
