@@ -21,6 +21,7 @@ public class BallData {
 	public float airMax;
 	
 	public string sprite;
+	public Color color;
 	
 	public string ballHitSound;
 	public string ballCollisionSound;

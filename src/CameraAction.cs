@@ -11,6 +11,10 @@ public partial class CameraAction
 	Dictionary<string, string> parameters;
 
 	float damp;
+	Vector3 velocity;
+
+	//Only for position action
+	Vector3 pos;
 
 	//Only for shake action
 	float shake;
@@ -91,7 +95,7 @@ public partial class CameraAction
 		//Zoom
 		if (parameters.ContainsKey("zoomAllowed"))
 		{
-			camera.GetComponent<HollywoodCameraScript>().zoomAllowed = true;
+			camera.GetComponent<HollywoodCameraScript>().zoomAllowed = bool.Parse(parameters["zoomAllowed"]);
 		}
 
 		//Camera Shake

@@ -154,7 +154,7 @@ public class controllerScript : MonoBehaviour {
             {
                 if (data.currentLevel.silverstars > i)
                 {
-                    this.silverStars[i] = data.hasSilverStar(data.currentLevel.name, i + 1);
+                    this.silverStars[i] = data.hasSilverStar(data.currentLevel, i + 1);
                 }
             }
         }

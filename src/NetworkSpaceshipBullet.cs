@@ -7,6 +7,7 @@ using UnityEngine;
 public partial class NetworkSpaceshipBullet : MonoBehaviour
 {
     public NetworkSpaceship owner = null;
+    public Vector3 originalDirection;
 
     // Start is called before the first frame update
     void Start()

@@ -16,7 +16,7 @@ public class UIIngameMenuScript : MonoBehaviour
     [HideInInspector]
     public GameObject leveltournamentscreen;
     
-    public bool mainMenuOpen;
+    public bool mainMenuOpen { get { return cs.mainMenuOpen; } set { cs.mainMenuOpen = value; } } // the controller's pause state, which Escape toggles too
 
 	// Use this for initialization
 	void Start () {

@@ -445,6 +445,7 @@ public class UIMainMenuScript : MonoBehaviour {
 	public void buttonContinueGame()
 	{
 		soundScript.play ("click", 1);
+		cs.changeLevel (cs.data.levels.getLevelByNumber (continueLevel));
 	}
 
 	public void buttonStartTournament()

@@ -45,8 +45,8 @@ public class achievementScript : MonoBehaviour
             gameObject.GetComponent<SpriteRenderer>().enabled = false;
             transform.Find("ParticleNormal").gameObject.SetActive(false);
             transform.Find("ParticleExplosion").gameObject.SetActive(true);
-            // starNumber is used directly as the array index here.
-            cs.silverStars[starNumber] = true;
+            // Star n (from 1) uses slot n - 1, as in the check above.
+            cs.silverStars[starNumber - 1] = true;
             exploded = true;
             transform.localEulerAngles = new Vector3(0, 0, 0);
 

@@ -8,6 +8,9 @@ public partial class ballPredictorScript : MonoBehaviour
 {
     private int posNumber = 0; //stores current position index
     private Renderer r;
+    private List<Vector3> positions;
+    private Vector3 moveStart;
+    private Vector3 moveEnd;
 
     public ballPredictorScript()
     {

@@ -39,6 +39,7 @@ public partial class ballScript : NetworkBehaviour
     public PhysicsMaterial2D material_amfootball;
     public PhysicsMaterial2D material_balloon;
     private PhysicsMaterial2D backup_material;
+    private Color ballColor;
     
 
     [HideInInspector]
@@ -58,6 +59,9 @@ public partial class ballScript : NetworkBehaviour
     public bool canBecomeKinematic = false;
 
     public Vector2 velocity;
+    public Vector3 heading; // kick direction: ball minus mouse, at most 10 long
+    private Vector3 lastMousePos;
+    private Vector3 checkpointPosition; // zero until a checkpoint is reached
 
     [SerializeField]
     protected GameObject controller;
@@ -73,6 +77,7 @@ public partial class ballScript : NetworkBehaviour
 
     public GameObject ballPredictor;
     private List<GameObject> ballPredictorList = new List<GameObject>();
+    private List<Vector3> positions = new List<Vector3>();
 
     public GameObject GhostBallPhysicTest;
     private bool spawnedGhostBall;
@@ -80,6 +85,10 @@ public partial class ballScript : NetworkBehaviour
     // DEBUG
     private bool debugMode = false;
     private LineRenderer trail = null;
+    private Queue<Vector3> trailPositions = new Queue<Vector3>();
+    private Vector3 rayColPosition;
+    private Vector3 rayColPosition2;
+    private Vector3 rayColPosition3;
     private Vector2 testHeading = new Vector2(8.3f, 6.7f);
     private bool guiEnabled = true;
 

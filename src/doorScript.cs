@@ -12,6 +12,7 @@ public partial class doorScript : MonoBehaviour {
     bool shakeLeft;
     bool shake;
     float shakeTimer;
+    Vector3 preShakePosition;
 
     weightBreakerScript breaker;
     float impact;

@@ -140,7 +140,7 @@ public class playerData : MonoBehaviour {
             stars += getStarsOfLevel(i);
         }
 
-        return 1000;
+        return stars;
     }
 
     public bool hasSilverStar(LevelDataEntry level, int num) {
@@ -153,7 +153,7 @@ public class playerData : MonoBehaviour {
     public void saveSilverStars(bool[] stars) {
         for (int i = 0; i < stars.Length; i++) {
             int num = i + 1;
-            silverStarDictionary[currentLevel.levelName() + "star" + i] = stars[i];
+            silverStarDictionary[currentLevel.levelName() + "star" + num] = stars[i];
         }
         
         silverStars = 0;
@@ -168,7 +168,7 @@ public class playerData : MonoBehaviour {
 
     public int getSilverStarsCountOfCurrentLevel() {
         int count = 0;
-        for (int i = 0; i < 5; i++) {
+        for (int i = 1; i <= 5; i++) {
             count += silverStarDictionary.ContainsKey(currentLevel.levelName() + "star" + i) ? silverStarDictionary[currentLevel.levelName() + "star" + i] ? 1 : 0 : 0;
         }
 

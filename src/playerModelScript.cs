@@ -11,6 +11,7 @@ public partial class playerModelScript : MonoBehaviour {
 	private bool isKicking;
 	private float kickDuration = 0.05f;
 	public GameObject ball;
+	private Vector3 origin;
     private bool fadeout;
     private float fadeoutLevel = 2.0f;
     private soundsScript soundScript;
@@ -20,6 +21,7 @@ public partial class playerModelScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		leg = transform.Find("PlayerActivePart");
+		StartCoroutine(loadSprites());
         if (transform.Find("Sounds")) {
             soundScript = transform.Find("Sounds").GetComponent<soundsScript>();
         }

@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class spiderWebLineScript : MonoBehaviour
 {
     LineRenderer lr;
+    Vector3 startPos;
 
     // Start is called before the first frame update
     void Start()

@@ -82,6 +82,7 @@ namespace UnityEngine
             pendingScene = -1; fixedAccumulator = 0;
             Time.time = 0; Time.frameCount = 0; Time.deltaTime = 0;
             Input.Clear();
+            GUI.labels.Clear(); Gizmos.calls.Clear(); Debug.logs.Clear();
             SceneManager.active = -1;
             SceneManager.sceneLoaded = null;
         }
@@ -136,7 +137,7 @@ namespace UnityEngine
         }
 
         internal static void StopCoroutines(object owner) =>
-            coroutines.RemoveAll(c => c.owner == owner || owner is GameObject g && c.owner.gameObject == g);
+            coroutines.RemoveAll(c => ReferenceEquals(c.owner, owner) || owner is GameObject g && c.owner.gameObject == g);
 
         static void Resume(Func<Coroutine, bool> ready)
         {

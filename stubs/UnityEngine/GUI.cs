@@ -23,6 +23,13 @@ namespace UnityEngine
         // Stand-in reader: the labels drawn in the last frame that drew any (cleared when a new frame draws).
         public static readonly List<LabelCall> labels = new List<LabelCall>();
         static int labelsFrame = -1;
+        public static Color color { get; set; } = Color.white;
+        public static int depth { get; set; }
+        // Stand-in reader: the last texture drawn, with the colour it was drawn in.
+        public static Texture lastTexture;
+        public static Color lastTextureColor;
+
+        public static void DrawTexture(Rect position, Texture image) { lastTexture = image; lastTextureColor = color; }
 
         public static void Label(Rect position, string text, GUIStyle style)
         {

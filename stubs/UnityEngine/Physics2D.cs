@@ -124,7 +124,8 @@ namespace UnityEngine
 
         // Per non-kinematic body: v += F/m*step + gravity*gravityScale*step; v *= (1 - drag*step) (the
         // drag ballScript's trajectory preview uses); move by v*step unless one of its solid colliders
-        // would then overlap a solid collider with no dynamic body: then it stays and v = 0.
+        // would then overlap a solid collider with no dynamic body: then v = 0 and it moves only up to
+        // where it touches (it stays where it was if it already touches).
         // Then trigger overlaps; then OnCollision*2D / OnTrigger*2D messages.
         public static bool Simulate(float step)
         {
@@ -150,21 +151,21 @@ namespace UnityEngine
                         if (p.body == body && Solid(p.a) && bodyOf[p.a] == body && Solid(p.b) && !Dynamic(bodyOf[p.b])) newContacts.Add(p);
                     continue;
                 }
-                var hits = new List<Pair>();
-                foreach (var a in live)
-                {
-                    if (a.isTrigger || bodyOf[a] != body) continue;
-                    var sa = a.Shape(dx, dy);
-                    foreach (var b in live)
-                        if (!b.isTrigger && b.gameObject != a.gameObject && !Dynamic(bodyOf[b]) && sa.Overlaps(b.Shape(0, 0)))
-                            hits.Add(new Pair { a = a, b = b, body = body, v = v });
+                var hits = Blocking(body, live, bodyOf, dx, dy, v);
+                float f0 = 1f;
+                if (hits.Count > 0)
+                {   // stop at the last free point along the move (bisection), so it rests against what it hit
+                    float lo = 0f, hi = 1f;
+                    for (int it = 0; it < 12; it++) { float mid = (lo + hi) / 2; if (Blocking(body, live, bodyOf, dx * mid, dy * mid, v).Count > 0) hi = mid; else lo = mid; }
+                    f0 = lo;
+                    body.velocity = Vector2.zero;
+                    newContacts.AddRange(hits);
                 }
-                if (hits.Count > 0) { body.velocity = Vector2.zero; newContacts.AddRange(hits); }
-                else
+                else body.velocity = v;
+                if (f0 > 0)
                 {
                     var pos = body.transform.position;
-                    body.transform.position = new Vector3(pos.x + dx, pos.y + dy, pos.z);
-                    body.velocity = v;
+                    body.transform.position = new Vector3(pos.x + dx * f0, pos.y + dy * f0, pos.z);
                 }
             }
 
@@ -209,6 +210,21 @@ namespace UnityEngine
             foreach (var p in newTriggers)
                 SendTrigger(p, Has(oldTriggers, p, true) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             return true;
+        }
+
+        // the pairs (body's solid collider, solid collider with no dynamic body) that would overlap after a shift
+        static List<Pair> Blocking(Rigidbody2D body, List<Collider2D> live, Dictionary<Collider2D, Rigidbody2D> bodyOf, float dx, float dy, Vector2 v)
+        {
+            var hits = new List<Pair>();
+            foreach (var a in live)
+            {
+                if (a.isTrigger || bodyOf[a] != body) continue;
+                var sa = a.Shape(dx, dy);
+                foreach (var b in live)
+                    if (!b.isTrigger && b.gameObject != a.gameObject && !Dynamic(bodyOf[b]) && sa.Overlaps(b.Shape(0, 0)))
+                        hits.Add(new Pair { a = a, b = b, body = body, v = v });
+            }
+            return hits;
         }
 
         static bool Has(List<Pair> list, Pair p, bool eitherWay)

@@ -6,9 +6,84 @@ namespace UnityEngine.PostProcessing
     [Serializable]
     public partial class ColorGradingModel : PostProcessingModel
     {
+        public enum Tonemapper
+        {
+            None,
+            ACES,
+            Neutral
+        }
+
+        public enum ColorWheelMode
+        {
+            Linear,
+            Log
+        }
+
+        [Serializable]
+        public struct TonemappingSettings
+        {
+            public Tonemapper tonemapper;
+
+            public static TonemappingSettings defaultSettings
+            {
+                get
+                {
+                    return new TonemappingSettings
+                    {
+                        tonemapper = Tonemapper.Neutral
+                    };
+                }
+            }
+        }
+
+        [Serializable]
+        public struct BasicSettings
+        {
+            public float postExposure;
+            public float temperature;
+            public float tint;
+            public float hueShift;
+            public float saturation;
+            public float contrast;
+
+            public static BasicSettings defaultSettings
+            {
+                get
+                {
+                    return new BasicSettings
+                    {
+                        postExposure = 0f,
+                        temperature = 0f,
+                        tint = 0f,
+                        hueShift = 0f,
+                        saturation = 1f,
+                        contrast = 1f
+                    };
+                }
+            }
+        }
+
+        // Curves stay at identity: the game sets none
+        [Serializable]
+        public struct CurvesSettings
+        {
+            public static CurvesSettings defaultSettings
+            {
+                get
+                {
+                    return new CurvesSettings();
+                }
+            }
+        }
+
         [Serializable]
         public partial struct ChannelMixerSettings
         {
+            public Vector3 red;
+            public Vector3 green;
+            public Vector3 blue;
+            public int currentEditingChannel;
+
             public static ChannelMixerSettings defaultSettings
             {
                 get
@@ -27,6 +102,10 @@ namespace UnityEngine.PostProcessing
         [Serializable]
         public partial struct LogWheelsSettings
         {
+            public Color slope;
+            public Color power;
+            public Color offset;
+
             public static LogWheelsSettings defaultSettings
             {
                 get
@@ -44,6 +123,10 @@ namespace UnityEngine.PostProcessing
         [Serializable]
         public partial struct LinearWheelsSettings
         {
+            public Color lift;
+            public Color gamma;
+            public Color gain;
+
             public static LinearWheelsSettings defaultSettings
             {
                 get
@@ -61,6 +144,10 @@ namespace UnityEngine.PostProcessing
         [Serializable]
         public partial struct ColorWheelsSettings
         {
+            public ColorWheelMode mode;
+            public LogWheelsSettings log;
+            public LinearWheelsSettings linear;
+
             public static ColorWheelsSettings defaultSettings
             {
                 get
@@ -78,6 +165,12 @@ namespace UnityEngine.PostProcessing
         [Serializable]
         public partial struct Settings
         {
+            public TonemappingSettings tonemapping;
+            public BasicSettings basic;
+            public ChannelMixerSettings channelMixer;
+            public ColorWheelsSettings colorWheels;
+            public CurvesSettings curves;
+
             public static Settings defaultSettings
             {
                 get
@@ -92,6 +185,13 @@ namespace UnityEngine.PostProcessing
                     };
                 }
             }
+        }
+
+        public Settings settings = Settings.defaultSettings;
+
+        public override void Reset()
+        {
+            settings = Settings.defaultSettings;
         }
 
     }

@@ -6,10 +6,25 @@ namespace UnityEngine.PostProcessing
     [Serializable]
     public partial class VignetteModel : PostProcessingModel
     {
+        public enum Mode
+        {
+            Classic,
+            Masked
+        }
 
         [Serializable]
         public partial struct Settings
         {
+            public Mode mode;
+            public Color color;
+            public Vector2 center;
+            public float intensity;
+            public float smoothness;
+            public float roundness;
+            public Texture mask;
+            public float opacity;
+            public bool rounded;
+
             public static Settings defaultSettings
             {
                 get
@@ -28,6 +43,13 @@ namespace UnityEngine.PostProcessing
                     };
                 }
             }
+        }
+
+        public Settings settings = Settings.defaultSettings;
+
+        public override void Reset()
+        {
+            settings = Settings.defaultSettings;
         }
     }
 }

@@ -3,7 +3,7 @@ using Project.Scripts.Environment.LeverAndGlowStick;
 using UnityEngine;
 
 namespace Project.Scripts.Environment{
-public partial class movingPlatformScript : MonoBehaviour {
+public partial class movingPlatformScript : MonoBehaviour, IToggleable {
         
     public Vector2 pos1;
     public Vector2 pos2;
@@ -15,6 +15,8 @@ public partial class movingPlatformScript : MonoBehaviour {
 
     Rigidbody2D rb;
     int direction = 1;
+    Vector3 lastPos;
+    Vector3 positionChange;
 
     bool active = true;
     public bool startActive = true;
