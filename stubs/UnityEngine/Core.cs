@@ -254,8 +254,9 @@ namespace UnityEngine
         {
             if (destroyed) return;
             foreach (Transform c in transform.children.ToList()) c.gameObject.DestroyNow();
-            foreach (Component c in components.ToList()) c.DestroyNow();
+            foreach (Component c in components.Skip(1).ToList()) c.DestroyNow();
             transform.SetParent(null);
+            transform.DestroyNow();
             destroyed = true;
             Engine.objects.Remove(this);
         }
