@@ -172,7 +172,7 @@ public static class GameScenes
 
     public static GameObject Ball(Vector3 position)
     {
-        GameObject ball = new GameObject("Ball", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(LineRenderer)) { tag = "Player" };
+        GameObject ball = new GameObject("ball", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(LineRenderer)) { tag = "Player" };
         ball.transform.position = position;
         Child(ball.transform, "LineRenderer", typeof(LineRenderer));
         Sounds(ball.transform, "Sounds");
@@ -183,6 +183,7 @@ public static class GameScenes
         GameObject model = Engine.Prefab("PlayerModel");
         model.AddComponent<playerModelScript>();
         PlayerParts(model.transform);
+        foreach (string n in new[] { "BatParticlesDrop", "BatParticlesMoney" }) Child(model.transform.Find("PlayerActivePart"), n, typeof(ParticleSystem));
         Sounds(model.transform, "Sounds");
         bs.playerModel = model;
         bs.ballPredictor = Engine.Prefab("BallPredictor");

@@ -482,6 +482,8 @@ public class controllerScript : MonoBehaviour {
         }
 
         activeBall = ballsArray[ballsArrayCounter];
+        bs = activeBall.GetComponent<ballScript>(); // the ball that mouse-follow and the camera switch off and on
+        Camera.main.GetComponent<HollywoodCameraScript>().bs = bs;
         activeBall.GetComponent<ballScript>().activateBall();
 
         // Queues a follow action for the new ball on the main camera; all parameters are passed as

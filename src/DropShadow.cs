@@ -40,10 +40,18 @@ public class dropShadow : MonoBehaviour {
         }
     }
 
+    // A ray down against the object's own layer (its bit: the layer number itself as a mask hit nothing), past the object's own collider.
+    RaycastHit2D Ray(Vector3 from, float distance)
+    {
+        foreach (RaycastHit2D h in Physics2D.RaycastAll(from, -Vector2.up, distance, 1 << gameObject.layer))
+            if (h.collider.gameObject != gameObject) return h;
+        return new RaycastHit2D();
+    }
+
     void FixedUpdate()
     {
         // Cast ray and get collision. Hit layer should be the same as object's render layer.
-        RaycastHit2D hit = Physics2D.Raycast(this.gameObject.transform.position, -Vector2.up, maxDistance, this.gameObject.layer);
+        RaycastHit2D hit = Ray(this.gameObject.transform.position, maxDistance);
         if (hit.collider != null) // if collision is found
         {
             // Do some other checks to cover object's width
@@ -53,11 +61,11 @@ public class dropShadow : MonoBehaviour {
             tryPos.x += this.gameObject.GetComponent<SpriteRenderer>().bounds.size.x/2;
             // The edge rays may reach 2 units past the centre hit, so a small drop at an edge
             // still counts as supported.
-            RaycastHit2D hit2 = Physics2D.Raycast(tryPos, -Vector2.up, hit.distance + 2f, this.gameObject.layer);
+            RaycastHit2D hit2 = Ray(tryPos, hit.distance + 2f);
 
             // left edge of object
             tryPos.x -= this.gameObject.GetComponent<SpriteRenderer>().bounds.size.x;
-            RaycastHit2D hit3 = Physics2D.Raycast(tryPos, -Vector2.up, hit.distance + 2f, this.gameObject.layer);
+            RaycastHit2D hit3 = Ray(tryPos, hit.distance + 2f);
 
             
             if (hit2.collider != null && hit3.collider != null)

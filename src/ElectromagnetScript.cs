@@ -34,7 +34,6 @@ public class electromagnetScript : MonoBehaviour {
         active = true;
         particles.gameObject.SetActive(true);
         magnetEffector.gameObject.SetActive(true);
-        StartCoroutine(blink());
     }
 
     public void deactivate()
@@ -42,7 +41,6 @@ public class electromagnetScript : MonoBehaviour {
         active = false;
         particles.gameObject.SetActive(false);
         magnetEffector.gameObject.SetActive(false);
-        StopCoroutine(blink());
     }
 
     public void toggle()
@@ -50,10 +48,6 @@ public class electromagnetScript : MonoBehaviour {
         active = !active;
         particles.gameObject.SetActive(active);
         magnetEffector.gameObject.SetActive(active);
-        if (active)
-            StartCoroutine(blink());
-        else
-            StopCoroutine(blink());
     }
 
     // Update is called once per frame
@@ -96,7 +90,8 @@ public class electromagnetScript : MonoBehaviour {
 
     /// <summary>
     /// Flips blinkState every second and forces it off while the magnet is inactive, then starts
-    /// itself again for the next tick.
+    /// itself again for the next tick. Only Start runs it: switching on must not add a second loop
+    /// (StopCoroutine(blink()) stops none), whose flips would cancel the blinking.
     /// </summary>
     IEnumerator blink()
     {

@@ -11,8 +11,8 @@ public class UIAirPressureMeterScript : MonoBehaviour {
 
 	private bool flashing = false;
 
-	// Use this for initialization
-	void Start () {
+	// Awake, not Start: show() comes right after the gauge is first activated
+	void Awake () {
 		handle = transform.Find ("Image").gameObject;
 	}
 	

@@ -108,18 +108,9 @@ public class UIIngameMenuScript : MonoBehaviour
         }
         levelcompletescreen.transform.Find("SilverStarsText").GetComponent<Text>().text = cs.data.getSilverStarsCountOfCurrentLevel() + "/" + cs.data.currentLevel.silverstars;
 
-        int totalStars = cs.data.getTotalStars();
-        int nextStars = 1;
-        if (cs.swings <= cs.swingsTwoStars)
-        {
-            nextStars++;
-        }
-        if (cs.swings <= cs.swingsThreeStars)
-        {
-            nextStars++;
-        }
+        int totalStars = cs.data.getTotalStars(); // this level's stars are already saved above
 
-        if(totalStars+nextStars >= (cs.LevelNumber + 1)*2)
+        if(totalStars >= cs.LevelNumber*2) // what the level select asks of the next level
         {
             levelcompletescreen.transform.Find("UINextLevelButton").gameObject.SetActive(true);
             levelcompletescreen.transform.Find("UIBackToLevelSelectButton").gameObject.SetActive(false);
@@ -137,9 +128,10 @@ public class UIIngameMenuScript : MonoBehaviour
         leveltournamentscreen.SetActive(true);
         for(int i =1;i<=18;i++)
         {
-            if (cs.data.swings.ContainsKey(i))
+            int n = (cs.data.currentLevel.course - 1) * 18 + i; // the course's level number
+            if (cs.data.swings.ContainsKey(n))
             {
-                leveltournamentscreen.transform.Find("levelswings").Find("swingslevel" + i).GetComponent<Text>().text = cs.data.swings[i] + "";
+                leveltournamentscreen.transform.Find("levelswings").Find("swingslevel" + i).GetComponent<Text>().text = cs.data.swings[n] + "";
             }else
             {
                 leveltournamentscreen.transform.Find("levelswings").Find("swingslevel" + i).GetComponent<Text>().text = string.Empty;

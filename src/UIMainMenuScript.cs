@@ -309,7 +309,7 @@ public class UIMainMenuScript : MonoBehaviour {
 					}
 				}
 			}
-			continueButtonSub.text = cs.currentMode.ToString()+" "+(continueLevel / 18 + 1) + "-" + (continueLevel % 18);
+			continueButtonSub.text = cs.currentMode.ToString()+" "+((continueLevel - 1) / 18 + 1) + "-" + ((continueLevel - 1) % 18 + 1);
 		} else {
 			for(int i=1; i<1000; i++){
 				if(!cs.data.swings.ContainsKey(i))

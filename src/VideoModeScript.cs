@@ -97,6 +97,7 @@ public class VideoModeScript : MonoBehaviour {
         CameraAction camAction = new CameraAction("mousefollow", "999999", Camera.main.gameObject);
         camAction.addParameter("ballActive", "false");
         camAction.addParameter("damp", "3");
+        camAction.addParameter("zoomAllowed", "false"); // else the camera's zoom switches the ball back on
         Camera.main.GetComponent<HollywoodCameraScript>().addCameraAction(camAction);
     }
 

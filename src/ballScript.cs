@@ -308,6 +308,9 @@ public partial class ballScript : NetworkBehaviour
                 soundScript.play("falloutoflevel");
                 oneTimeSound = true;
             }
+            // once (not every frame), with the shadow off as the restart turns it back on
+            levelSwitchInProgress = true;
+            GetComponent<dropShadow>().toggle();
             StartCoroutine(restartLevelAtPosition(1));
         }
 
@@ -339,8 +342,8 @@ public partial class ballScript : NetworkBehaviour
                 airCurrent = 0.0f;
             }
 
-            // too less
-            if (airCurrent < airMin)
+            // too less (else: the burst above set the air to 0, which must not explode the ball twice)
+            else if (airCurrent < airMin)
             {
                 startBallExplosion();
             }
@@ -457,7 +460,7 @@ public partial class ballScript : NetworkBehaviour
 
         if (currentCollider)
         {
-            if (currentCollider.gameObject.tag == "platform")
+            if (currentCollider.gameObject.tag == "platform" && currentCollider.GetComponent<Rigidbody2D>() != null) // platforms may move without a body
             {
                 ballVelocityX -= currentCollider.gameObject.GetComponent<Rigidbody2D>().velocity.x;
                 ballVelocityY -= currentCollider.gameObject.GetComponent<Rigidbody2D>().velocity.y;
@@ -896,6 +899,10 @@ public partial class ballScript : NetworkBehaviour
             GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             isActivated = true;
             levelSwitchInProgress = false;
+            // a whole ball again: default air, no nail deflating it, the fall sound armed
+            airCurrent = airDefault;
+            airDeflating = 0.0f;
+            oneTimeSound = false;
 
             // turn shadow and sprite back on
             GetComponent<dropShadow>().toggle();

@@ -106,7 +106,7 @@ public class ghostBallScript : MonoBehaviour
 			gameObject.GetComponent<Rigidbody2D>().mass = 0.01f;
 			gameObject.GetComponent<Rigidbody2D>().angularDrag = 3.0f;
 			gameObject.GetComponent<Rigidbody2D>().drag = 4.0f;
-			gameObject.GetComponent<PolygonCollider2D>().sharedMaterial = material_balloon;
+			gameObject.GetComponent<CircleCollider2D>().sharedMaterial = material_balloon;
 			gameObject.GetComponent<CircleCollider2D>().radius = 1.0f;
 			gameObject.GetComponent<CircleCollider2D>().enabled = true;
 		}

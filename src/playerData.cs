@@ -219,6 +219,7 @@ public class playerData : MonoBehaviour {
 		PlayerPrefs.DeleteKey(profileNumber + "playerHead");
 		PlayerPrefs.DeleteKey(profileNumber + "playerBody");
 		PlayerPrefs.DeleteKey(profileNumber + "playerBat");
+		PlayerPrefs.DeleteKey(profileNumber + "silverStarDic");
 
 		for (int i = 0; i < achievements.getAchievements().Count; i++) {
 			PlayerPrefs.DeleteKey(profileNumber + "Achievements" + i);
@@ -235,6 +236,7 @@ public class playerData : MonoBehaviour {
 
 	public void setPlayerProfileName(int num, string value) {
 		PlayerPrefs.SetString(num + "name", value);
+		if (num == currentProfile) profileName = value; // saveData writes profileName back
     }
 
     public void setVolume(string type, float vol) {
@@ -258,10 +260,11 @@ public class playerData : MonoBehaviour {
     public void setupTournament(int playerCount, int course) {
 		setGameMode (GameMode.gamemode.TOURNAMENT);
 		swings.Clear ();
-		swingsTournamentPlayer1.Clear ();
-		swingsTournamentPlayer2.Clear ();
-		swingsTournamentPlayer3.Clear ();
-		swingsTournamentPlayer4.Clear ();
+		// new tables: advanceToNextPlayer shares them by reference
+		swingsTournamentPlayer1 = new Dictionary<int, int>();
+		swingsTournamentPlayer2 = new Dictionary<int, int>();
+		swingsTournamentPlayer3 = new Dictionary<int, int>();
+		swingsTournamentPlayer4 = new Dictionary<int, int>();
 		mpPlayers = playerCount;
 		saveData ();
 	}
@@ -484,6 +487,7 @@ public class playerData : MonoBehaviour {
     public void stopMusic() {
         AudioSource audioSourceMusic1 = transform.Find("Music").GetComponent<AudioSource>();
         audioSourceMusic1.Stop();
+        currentMusicTheme = string.Empty; // so playMusic starts the theme again
     }
 
     private void loadMusicData() {

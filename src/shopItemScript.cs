@@ -42,7 +42,8 @@ public class shopItemScript: MonoBehaviour {
 	void OnTriggerStay2D(Collider2D coll){
 		if (coll.gameObject.tag == "Player") {
 			StartCoroutine (checkBallPosition(coll.gameObject));
-			if (coll.gameObject.GetComponent<ballScript> ().hittable) {
+			// only the item under the ball's centre (the lit one), not a neighbour its edge touches
+			if (coll.gameObject.GetComponent<ballScript> ().hittable && Physics2D.OverlapPoint(coll.transform.position, layer) == GetComponent<Collider2D> ()) {
 				sls.activeItem = gameObject;
 				sls.partUnlocked ();
 			}

@@ -43,7 +43,7 @@ public class soundsScript : MonoBehaviour {
 	}
 
 	public void play(string s, float volume = 1f){
-		if (_timer > 0) {
+		if (_timer > 0.001f) { // not the rounding left after exactly repeatTimer
 			return;
 		}
 		_timer = repeatTimer;
@@ -78,6 +78,7 @@ public class soundsScript : MonoBehaviour {
 
 	IEnumerator playDefaultSoundFunction(){
 		yield return new WaitForSeconds (startDelay);
+		_timer = 0; // Start's repeat block must not swallow it
 		play ("default", 1);
 	}
 

@@ -78,19 +78,19 @@ public class waterFlowScript : MonoBehaviour {
 			}
 		} else {
             if (wi1.position.x < borderLeft) {
-                wi1.position = new Vector3(wi1.position.x + width * 2 + 0.25f, wi1.position.y, wi1.position.z);
+                wi1.position = new Vector3(wi1.position.x + width * 2 - 0.25f, wi1.position.y, wi1.position.z);
             }
 
             if (wi2.position.x < borderLeft) {
-                wi2.position = new Vector3(wi2.position.x + width * 2 + 0.25f, wi2.position.y, wi2.position.z);
+                wi2.position = new Vector3(wi2.position.x + width * 2 - 0.25f, wi2.position.y, wi2.position.z);
             }
 
             if (wi3.position.x < borderLeft) {
-                wi3.position = new Vector3(wi3.position.x + width * 2 + 0.25f, wi3.position.y, wi3.position.z);
+                wi3.position = new Vector3(wi3.position.x + width * 2 - 0.25f, wi3.position.y, wi3.position.z);
             }
 
             if (wi4.position.x < borderLeft) {
-                wi4.position = new Vector3(wi4.position.x + width * 2 + 0.25f, wi4.position.y, wi4.position.z);
+                wi4.position = new Vector3(wi4.position.x + width * 2 - 0.25f, wi4.position.y, wi4.position.z);
             }
 		}
 
