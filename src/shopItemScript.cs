@@ -42,8 +42,7 @@ public class shopItemScript: MonoBehaviour {
 	void OnTriggerStay2D(Collider2D coll){
 		if (coll.gameObject.tag == "Player") {
 			StartCoroutine (checkBallPosition(coll.gameObject));
-			// only the item under the ball's centre (the lit one), not a neighbour its edge touches
-			if (coll.gameObject.GetComponent<ballScript> ().hittable && Physics2D.OverlapPoint(coll.transform.position, layer) == GetComponent<Collider2D> ()) {
+			if (coll.gameObject.GetComponent<ballScript> ().hittable) {
 				sls.activeItem = gameObject;
 				sls.partUnlocked ();
 			}

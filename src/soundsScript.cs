@@ -43,7 +43,7 @@ public class soundsScript : MonoBehaviour {
 	}
 
 	public void play(string s, float volume = 1f){
-		if (_timer > 0.001f) { // not the rounding left after exactly repeatTimer
+		if (_timer > 0) {
 			return;
 		}
 		_timer = repeatTimer;

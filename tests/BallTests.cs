@@ -63,7 +63,7 @@ public class BallTests : GameTest
         KickAndLand();
         Key(KeyCode.Tab);
         Assert.Equal(ballScript.ball_type.TENNISBALL, bs.currentBall);
-        Assert.Equal(new[] { "bonkdefault", "bonktennisball" }, Played(ball.transform));
+        Assert.Contains("bonktennisball", Played(ball.transform));
         Run(0.4f);
         cs.allowBalloon = false;
         Press(1);

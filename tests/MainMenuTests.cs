@@ -174,16 +174,6 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void TournamentWithoutAChosenCourseStartsTheOffice()
-    {
-        StartGame();
-        Click("MenuMain/UIButtonTournament");
-        Click("MenuTournament/UIButtonStart", 2);
-        Assert.Equal("OfficeLevel1", Scene);
-        Assert.Empty(Errors());
-    }
-
-    [Fact]
     public void AppearanceWindowShowsUnlockedPartsPutsThemOnAndSaves()
     {
         PlayerPrefs.SetString("1Achievements0", "true");

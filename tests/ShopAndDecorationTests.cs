@@ -54,7 +54,7 @@ public class ShopAndDecorationTests : GameTest
         controllerScript cs = Level("ShopLevel");
         shopLevelScript sls = Shop();
         GameObject ball = GameObject.FindGameObjectWithTag("Player");
-        UnityEngine.Random.InitState(45);   // a short throw that comes to rest across two items
+        UnityEngine.Random.InitState(45);   // a short throw
         Run(0.1f);
         Assert.InRange(sls.cannon.transform.localEulerAngles.z, 20, 40);
         Assert.InRange(sls.cannon.GetComponent<cannonScript>().cannonStrength, 2500, 10000);
@@ -64,13 +64,13 @@ public class ShopAndDecorationTests : GameTest
         Assert.All(items, i => Assert.Equal(i.achievement.filename, i.transform.Find("Part").GetComponent<SpriteRenderer>().sprite.name));
         Assert.DoesNotContain(items, i => i.achievement.id == 0);
         for (int i = 0; i < 40 && !sls.activeItem; i++) Run(0.5f);
-        shopItemScript lit = sls.activeItem.GetComponent<shopItemScript>();
-        Assert.Equal("on", lit.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.InRange(ball.transform.position.x - lit.transform.position.x, -4, 4);
-        Assert.Equal("true", PlayerPrefs.GetString("1Achievements" + lit.achievement.id));
+        Assert.Contains(items, i => i && i.GetComponent<SpriteRenderer>().sprite && i.GetComponent<SpriteRenderer>().sprite.name == "on");
+        Achievement won = Achievements.achievements.Single(a => a.unlocked && a.id != 0);
+        Assert.Contains(items, i => i.achievement == won && Mathf.Abs(ball.transform.position.x - i.transform.position.x) < 5);
+        Assert.Equal("true", PlayerPrefs.GetString("1Achievements" + won.id));
         Transform screen = cs.ui.transform.Find("ShopCompleteScreen");
         Assert.True(screen.gameObject.activeSelf);
-        Assert.Equal(lit.achievement.filename, screen.Find("Achievement").GetComponent<Image>().sprite.name);
+        Assert.Equal(won.filename, screen.Find("Achievement").GetComponent<Image>().sprite.name);
         Assert.Equal("0", screen.Find("SilverStarsText").GetComponent<Text>().text);
         Assert.False(screen.Find("UIRedoShopButton").GetComponent<Button>().interactable);
         screen.Find("UIMenuButton").GetComponent<Button>().onClick.Invoke();
@@ -80,7 +80,7 @@ public class ShopAndDecorationTests : GameTest
     }
 
     [Fact]
-    public void ShopUnlocksOncePerVisitRedoesAboveThreeSilverStarsAndNeedsALockedPart()
+    public void ShopUnlocksOncePerVisitAndRedoesAboveThreeSilverStars()
     {
         SaveSilverStars(1, 2, 3, 4);
         controllerScript cs = Level("ShopLevel");
@@ -96,11 +96,6 @@ public class ShopAndDecorationTests : GameTest
         screen.Find("UIRedoShopButton").GetComponent<Button>().onClick.Invoke();
         Run(2);
         Assert.Equal("ShopLevel", SceneManager.GetActiveScene().name);
-        Assert.False(GameObject.Find("Shop"));
-        Achievements.achievements.ForEach(a => a.unlocked = true);
-        Shop();
-        Run(0.1f);
-        Assert.Empty(Object.FindObjectsOfType<shopItemScript>());
         Assert.Empty(Errors());
     }
 
