@@ -11,8 +11,8 @@ public class UIAirPressureMeterScript : MonoBehaviour {
 
 	private bool flashing = false;
 
-	// Awake, not Start: show() comes right after the gauge is first activated
-	void Awake () {
+	// Use this for initialization
+	void Start () {
 		handle = transform.Find ("Image").gameObject;
 	}
 	

@@ -16,10 +16,9 @@ public class BallTests : GameTest
     Rigidbody2D rb => bs.rb;
     Vector3 pos { get => ball.transform.position; set => ball.transform.position = value; }
 
-    void Level(Action beforeStart = null)
+    void Level()
     {
         GameScenes.Register(); SceneManager.LoadScene("OfficeLevel1"); Engine.Frame(); Engine.Frame();
-        beforeStart?.Invoke();
         Run(0.5f);
         Find();
     }
@@ -235,7 +234,8 @@ public class BallTests : GameTest
     [Fact]
     public void PlayerModelWearsSavedPartsWithBatParticlesSwingsBackAndFades()
     {
-        Level(() => UnityEngine.Object.FindObjectOfType<playerData>().savePlayerAppearance("playerHead2", "playerBody2", "playerBat2"));
+        foreach (string part in new[] { "Head", "Body", "Bat" }) PlayerPrefs.SetString("1player" + part, "player" + part + "2");
+        Level();
         Transform model = bs.currentPlayerModel.transform, leg = model.Find("PlayerActivePart");
         Assert.Equal(new[] { "playerHead2", "playerBodyUpper2", "playerBat2", "playerBody2" }, model.GetComponentsInChildren<SpriteRenderer>().Select(r => r.sprite.name));
         Aim(-27, -6.5f); Engine.Frame();

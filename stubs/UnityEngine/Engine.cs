@@ -43,7 +43,8 @@ namespace UnityEngine
             Time.frameCount++;
             Time.time += seconds;
             Time.deltaTime = seconds;
-            foreach (Behaviour b in Scripts().Where(b => !b.started)) { b.started = true; Call(b, "Start", null, false); }
+            for (var fresh = Scripts().Where(b => !b.started).ToList(); fresh.Count > 0; fresh = Scripts().Where(b => !b.started).ToList())
+                foreach (Behaviour b in fresh) { b.started = true; Call(b, "Start", null, false); }  // also those made by a Start
             for (fixedAccumulator += seconds; fixedAccumulator >= Time.fixedDeltaTime - 1e-5f; fixedAccumulator -= Time.fixedDeltaTime)
             {
                 Time.deltaTime = Time.fixedDeltaTime;
