@@ -4,7 +4,6 @@ using System.Linq;
 using Project.Scripts.Environment;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -18,7 +17,7 @@ public class BallTests : GameTest
 
     void Level()
     {
-        GameScenes.Register(); SceneManager.LoadScene("OfficeLevel1"); Engine.Frame(); Engine.Frame();
+        LoadScene("OfficeLevel1"); Engine.Frame();
         Run(0.5f);
         Find();
     }

@@ -1,6 +1,5 @@
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -9,7 +8,7 @@ static class Lv
     // The example's level, built but not started; xml becomes the camera's xmlActions.
     public static void Scene(string name = "OfficeLevel1", string xml = null)
     {
-        GameScenes.Register(); SceneManager.LoadScene(name); Engine.Frame();
+        GameTest.LoadScene(name);
         Xml(xml);
     }
     static void Xml(string xml)

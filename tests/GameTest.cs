@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,6 +30,14 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset();
         File.Delete(prefs);
+    }
+
+    /// <summary>Loads a scene of the example's build list as the game does; the load happens at the end of that frame.</summary>
+    public static void LoadScene(object scene)
+    {
+        GameScenes.Register();
+        if (scene is int index) SceneManager.LoadScene(index); else SceneManager.LoadScene((string)scene);
+        Engine.Frame();
     }
 
     /// <summary>Runs frames of 0.02 s for the given time.</summary>

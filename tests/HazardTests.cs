@@ -2,14 +2,13 @@ using System;
 using System.Linq;
 using Destructible2D;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class HazardTests : GameTest, IDisposable
 {
     // each job must run clean
     void IDisposable.Dispose() { var e = Errors(); Dispose(); Assert.Empty(e); }
-    static GameObject Level() { GameScenes.Register(); SceneManager.LoadScene("OfficeLevel1"); Engine.Frame(); return GameObject.FindGameObjectWithTag("Player"); }
+    static GameObject Level() { LoadScene("OfficeLevel1"); return GameObject.FindGameObjectWithTag("Player"); }
     static Transform At(string n, float x, float y, params Type[] t) { var c = GameScenes.Child(null, n, t); c.position = new(x, y); return c; }
     static Transform Kid(Transform p, string n, params Type[] t) => GameScenes.Child(p, n, t);
     static T Add<T>(Transform p, string n) where T : Component => Kid(p, n, typeof(T)).GetComponent<T>();

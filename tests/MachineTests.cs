@@ -13,7 +13,7 @@ public class MachineTests : GameTest
     static Sprite Spr() => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
     static BoxCollider2D Box(Component c, float w, float h) { var b = c.gameObject.AddComponent<BoxCollider2D>(); b.size = new Vector2(w, h); b.isTrigger = true; return b; }
     static void Near(float x, float y, Vector3 p, float tol = 0.15f) => Assert.True(Math.Abs(p.x - x) < tol && Math.Abs(p.y - y) < tol, p.ToString());
-    static GameObject Level() { GameScenes.Register(); SceneManager.LoadScene("OfficeLevel1"); Engine.Frame(); Run(0.5f); return GameObject.FindGameObjectWithTag("Player"); }
+    static GameObject Level() { LoadScene("OfficeLevel1"); Run(0.5f); return GameObject.FindGameObjectWithTag("Player"); }
     static void Put(GameObject ball, float x, float y, float vx = 0)
     {
         var rb = ball.GetComponent<Rigidbody2D>();

@@ -23,9 +23,7 @@ public class MainMenuTests : GameTest
     {
         PlayerPrefs.SetInt("1countExploration", swings.Length);
         for (int i = 0; i < swings.Length; i++) PlayerPrefs.SetInt("1Exploration-" + (i + 1), swings[i]);
-        GameScenes.Register();
-        SceneManager.LoadScene(0);
-        Engine.Frame();
+        LoadScene(0);
         Run(0.1f);
     }
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -161,8 +160,7 @@ public class PlayerDataTests : GameTest
 
     static GameObject[] Visit(string level)
     {
-        SceneManager.LoadScene(level);
-        Engine.Frame();
+        LoadScene(level);
         GameObject[] stars = { Star(1), Star(2), Star(3) };
         Engine.Frames(0.1f);
         return stars;
@@ -180,7 +178,6 @@ public class PlayerDataTests : GameTest
     [Fact]
     public void CollectedSilverStarKeepsItsNumberAndCompletionUsesTheStarTotal()
     {
-        GameScenes.Register();
         GameObject[] stars = Visit("OfficeLevel5");
         stars[1].SendMessage("OnTriggerEnter2D", GameObject.FindGameObjectWithTag("Player").GetComponent<Collider2D>());
         Transform screen = Finish();

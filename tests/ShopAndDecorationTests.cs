@@ -8,9 +8,7 @@ public class ShopAndDecorationTests : GameTest
 {
     static controllerScript Level(string name)
     {
-        GameScenes.Register();
-        SceneManager.LoadScene(name);
-        Engine.Frame();
+        LoadScene(name);
         return GameObject.FindGameObjectWithTag("GameController").GetComponent<controllerScript>();
     }
 
