@@ -107,7 +107,7 @@ public class weightBreakerScript : MonoBehaviour
                     destructibleRaycastCounter++;
                     if (maxDestructibleRaycasts >= destructibleRaycastCounter)
                     {
-                        hit.collider.transform.GetComponent<weightBreakerScript>().destructibleRaycast(joules, velocity);
+                        hit.collider.transform.GetComponent<weightBreakerScript>().destructibleRaycast(joules, vel);
                     }
                 }
             }

@@ -207,6 +207,7 @@ public class HazardTests : GameTest, IDisposable
         var closed = Wall(36, 15); Breaker(30, 15, 10, 20);
         closed.GetComponent<weightBreakableScript>().other = false;
         var passed = Wall(35, 20); Breaker(30, 20, 10, 20); Breaker(33, 20, 1, 0).isKinematic = true;
+        var chained = Wall(37, 30); Breaker(30, 30, 10, 20); Breaker(33, 30, 1, 0).isKinematic = true; Breaker(35, 30, 1, 0).isKinematic = true;
         var balls = Wall(36, 25);
         ball.AddComponent<weightBreakerScript>();
         var bs = ball.GetComponent<ballScript>();
@@ -214,6 +215,7 @@ public class HazardTests : GameTest, IDisposable
         Fly(ball, 32, 25, 40);
         Run(0.5f); Assert.Empty(weak.slices.Concat(closed.slices).Concat(balls.slices));
         Assert.Equal(33, passed.slices.Single().start.x, 2);
+        Assert.Equal(35, chained.slices.Single().start.x, 2);
         bs.currentBall = ballScript.ball_type.FOOTBALL;
         Fly(ball, 32, 25, 40);
         Run(0.5f); Assert.NotEmpty(balls.slices);
