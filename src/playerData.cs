@@ -117,7 +117,7 @@ public class playerData : MonoBehaviour {
 	public int getLastUnlockedLevel() {
 		int last = 0;
 		
-		for (int i = 0; i < 100; i++) {
+		for (int i = 0; i <= levels.count; i++) {
 			if (swingsExploration.ContainsKey(i) && swingsExploration[i] > 0) {
 				last = i;
 			}
@@ -266,6 +266,7 @@ public class playerData : MonoBehaviour {
 		swingsTournamentPlayer3 = new Dictionary<int, int>();
 		swingsTournamentPlayer4 = new Dictionary<int, int>();
 		mpPlayers = playerCount;
+		mpCurrentPlayer = 1;
 		saveData ();
 	}
 
@@ -330,6 +331,11 @@ public class playerData : MonoBehaviour {
 		PlayerPrefs.SetInt(currentProfile + "gamemode", (int) currentMode);
 		PlayerPrefs.SetInt(currentProfile + "countExploration", swingsExploration.Count);
 		PlayerPrefs.SetInt(currentProfile + "countTournament", swingsTournament.Count);
+
+		for (int i = 0; i < 1000; i++) {
+			PlayerPrefs.DeleteKey(currentProfile + "Exploration-" + i);
+			PlayerPrefs.DeleteKey(currentProfile + "Tournament-" + i);
+		}
 		
 		foreach (KeyValuePair<int, int> entry in swingsExploration) {
 			PlayerPrefs.SetInt(currentProfile + "Exploration-" + entry.Key, entry.Value);
@@ -360,14 +366,13 @@ public class playerData : MonoBehaviour {
 		swingsTournament.Clear();
 		
 		currentMode = (GameMode.gamemode) PlayerPrefs.GetInt(currentProfile + "gamemode");
-		int count = PlayerPrefs.GetInt(currentProfile + "countExploration");
-		for (int i = 1; i <= count; i++) {
-			swingsExploration.Add(i, PlayerPrefs.GetInt(currentProfile + "Exploration-" + i));
-		}
-		
-		count = PlayerPrefs.GetInt(currentProfile + "countTournament");
-		for (int i = 1; i <= count; i++) {
-			swingsTournament.Add(i, PlayerPrefs.GetInt(currentProfile + "Tournament-" + i));
+		for (int i = 0; i < 1000; i++) {
+			if (PlayerPrefs.HasKey(currentProfile + "Exploration-" + i)) {
+				swingsExploration.Add(i, PlayerPrefs.GetInt(currentProfile + "Exploration-" + i));
+			}
+			if (PlayerPrefs.HasKey(currentProfile + "Tournament-" + i)) {
+				swingsTournament.Add(i, PlayerPrefs.GetInt(currentProfile + "Tournament-" + i));
+			}
 		}
 
 		this.achievements.reset();

@@ -38,16 +38,19 @@ public class PlayerDataTests : GameTest
         playerData d = Data();
         d.saveSwings(1, 4);
         d.saveSwings(2, 3);
+        d.saveSwings(4, 2);
         d.setGameMode(GameMode.gamemode.TOURNAMENT);
         d.saveSwings(1, 7);
         playerData e = Data();
         Assert.Equal(GameMode.gamemode.TOURNAMENT, e.currentMode);
         Assert.Equal(7, e.swings[1]);
+        e.setupTournament(2, 1);
+        Assert.Empty(Data().swings);
         e.setGameMode(GameMode.gamemode.EXPLORATION);
-        Assert.Equal(new[] { 4, 3 }, e.swings.Values);
-        Assert.Equal(2, e.getLastUnlockedLevel());
+        Assert.Equal(new[] { 1, 2, 4 }, e.swings.Keys);
+        Assert.Equal((4, 6), (e.getLastUnlockedLevel(), e.getTotalStars()));
         e.unlockAllLevels();
-        Assert.Equal(99, Data().getLastUnlockedLevel());
+        Assert.Equal(72, Data().getLastUnlockedLevel());
         e.deleteAllData();
         Assert.Empty(e.swings);
         Assert.Equal(0, Data().getLastUnlockedLevel());
@@ -71,6 +74,9 @@ public class PlayerDataTests : GameTest
             Assert.Equal(1, d.swings[1]);
             Assert.Equal("playerHead1", d.playerHead);
         }
+        d.advanceToNextPlayer();
+        d.setupTournament(4, 1);
+        Assert.Equal(1, d.mpCurrentPlayer);
     }
 
     [Fact]
