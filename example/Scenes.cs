@@ -155,7 +155,7 @@ public static class GameScenes
     {
         controllerScript cs = Controller(IngameUI());
         LevelDataEntry entry = (levels ??= new LevelData()).getLevelByName(sceneName);
-        if (entry != null) { cs.LevelNumber = entry.levelNumber(); cs.LevelName = entry.levelName(); }
+        if (entry != null) { cs.LevelNumber = Engine.scenes.IndexOf(sceneName); cs.LevelName = entry.levelName(); }
         new GameObject("EventSystem", typeof(EventSystem));
         Ball(new Vector3(-20, 1, 0));
         MainCamera(25).gameObject.AddComponent<HollywoodCameraScript>();

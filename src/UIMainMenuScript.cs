@@ -164,6 +164,7 @@ public class UIMainMenuScript : MonoBehaviour {
 	}
 	int totalstars;
 	void setTotalStars(int half){
+		cs.data.setGameMode (GameMode.gamemode.EXPLORATION);
 		totalstars = cs.data.getTotalStars ();
 		transform.Find ("MenuLevel"+half).Find ("UIStarsTotal").Find ("StarsTotalText").GetComponent<Text>().text = totalstars + "";
 	}
@@ -299,7 +300,7 @@ public class UIMainMenuScript : MonoBehaviour {
 		continueLevel = 1;
 
 		if (cs.data.currentMode == GameMode.gamemode.EXPLORATION) {
-			for(int i=1; i<1000; i++){
+			for(int i=1; i<=cs.data.levels.count; i++){
 				if( cs.data.swings.ContainsKey(i))
 				{
 					if(cs.data.swings[i]==0)
@@ -439,6 +440,11 @@ public class UIMainMenuScript : MonoBehaviour {
 			courseLevelMultiplier = 2;
 				setState (menustate.LEVEL1);
 		}
+		if (c == "mall")
+		{
+			courseLevelMultiplier = 3;
+			setState (menustate.LEVEL1);
+		}
 	}
 
 
@@ -469,6 +475,11 @@ public class UIMainMenuScript : MonoBehaviour {
 		else if(courseLevelMultiplier==2){
 
 			level=cs.data.levels.getLevelsFor(3)[0];
+		}
+
+		else if(courseLevelMultiplier==3){
+
+			level=cs.data.levels.getLevelsFor(4)[0];
 		}
 		else{ 
 

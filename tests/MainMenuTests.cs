@@ -59,6 +59,8 @@ public class MainMenuTests : GameTest
     public void CourseAndLevelButtonsFollowTheStarsAndOpenLevelsStart()
     {
         const string L7 = "MenuLevel1/LevelSelectButton7/UIButtonLevel/";
+        PlayerPrefs.SetInt("1gamemode", (int)GameMode.gamemode.TOURNAMENT);
+        PlayerPrefs.SetInt("1Tournament-1", 2);
         StartGame(2, 2, 2, 4);
         Click("MenuMain/UIButtonStart");
         foreach (string c in new[] { "Sewer", "Site", "Mall" })
@@ -133,6 +135,17 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void BonusLevelRecordsUnderItsSceneIndexAndContinueSkipsIt()
+    {
+        StartGame(2);
+        LoadScene("OfficeBonus");
+        Run(1);
+        BackToMenu();
+        Assert.Equal(new[] { 1, Engine.scenes.IndexOf("OfficeBonus") }, Cs.data.swings.Keys);
+        Assert.Equal("EXPLORATION 1-1", Text("MenuMain/UIButtonContinue/LevelDescriptionText"));
+    }
+
+    [Fact]
     public void CheatsUnlockAllLevelsOrDeleteTheDataThenStartTheNextLevel()
     {
         StartGame(2);
@@ -153,9 +166,10 @@ public class MainMenuTests : GameTest
     {
         StartGame(2);
         Click("MenuMain/UIButtonStart");
-        Click("MenuCourse/CourseButtonSewer/UIButtonCourseSewer");
+        Click("MenuCourse/CourseButtonMall/UIButtonCourseMall");
+        Assert.Equal("4-1", Text("MenuLevel1/LevelSelectButton1/UIButtonLevel/LevelNumberText"));
         Click("MenuLevel1/UIButtonTournament", 2);
-        Assert.Equal("SewerLevel1", Scene);
+        Assert.Equal("MallLevel1", Scene);
         Assert.Equal(GameMode.gamemode.TOURNAMENT, Cs.currentMode);
         BackToMenu();
         Click("MenuMain/UIButtonTournament");
