@@ -210,11 +210,7 @@ public class playerData : MonoBehaviour {
 		PlayerPrefs.DeleteKey(profileNumber + "gamemode");
 		PlayerPrefs.DeleteKey(profileNumber + "countExploration");
 		PlayerPrefs.DeleteKey(profileNumber + "countTournament");
-
-		for (int i = 0; i < 1000; i++) {
-			PlayerPrefs.DeleteKey(profileNumber + "Exploration-" + i);
-			PlayerPrefs.DeleteKey(profileNumber + "Tournament-" + i);
-		}
+		deleteSwingKeys(profileNumber);
 
 		PlayerPrefs.DeleteKey(profileNumber + "playerHead");
 		PlayerPrefs.DeleteKey(profileNumber + "playerBody");
@@ -223,6 +219,13 @@ public class playerData : MonoBehaviour {
 
 		for (int i = 0; i < achievements.getAchievements().Count; i++) {
 			PlayerPrefs.DeleteKey(profileNumber + "Achievements" + i);
+		}
+	}
+
+	private void deleteSwingKeys(int profileNumber) {
+		for (int i = 0; i < 1000; i++) {
+			PlayerPrefs.DeleteKey(profileNumber + "Exploration-" + i);
+			PlayerPrefs.DeleteKey(profileNumber + "Tournament-" + i);
 		}
 	}
 
@@ -331,11 +334,7 @@ public class playerData : MonoBehaviour {
 		PlayerPrefs.SetInt(currentProfile + "gamemode", (int) currentMode);
 		PlayerPrefs.SetInt(currentProfile + "countExploration", swingsExploration.Count);
 		PlayerPrefs.SetInt(currentProfile + "countTournament", swingsTournament.Count);
-
-		for (int i = 0; i < 1000; i++) {
-			PlayerPrefs.DeleteKey(currentProfile + "Exploration-" + i);
-			PlayerPrefs.DeleteKey(currentProfile + "Tournament-" + i);
-		}
+		deleteSwingKeys(currentProfile); // so cleared records don't come back
 		
 		foreach (KeyValuePair<int, int> entry in swingsExploration) {
 			PlayerPrefs.SetInt(currentProfile + "Exploration-" + entry.Key, entry.Value);
