@@ -270,6 +270,9 @@ public class playerData : MonoBehaviour {
 		swingsTournamentPlayer4 = new Dictionary<int, int>();
 		mpPlayers = playerCount;
 		mpCurrentPlayer = 1;
+		playerHead = "playerHead1";
+		playerBody = "playerBody1";
+		playerBat = "playerBat1";
 		saveData ();
 	}
 

@@ -76,7 +76,7 @@ public class PlayerDataTests : GameTest
         }
         d.advanceToNextPlayer();
         d.setupTournament(4, 1);
-        Assert.Equal(1, d.mpCurrentPlayer);
+        Assert.Equal((1, "playerHead1", "playerBody1", "playerBat1"), (d.mpCurrentPlayer, d.playerHead, d.playerBody, d.playerBat));
     }
 
     [Fact]
