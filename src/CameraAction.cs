@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public partial class CameraAction
 {
@@ -39,7 +40,7 @@ public partial class CameraAction
 		pos = Vector3.zero;
 
 		action = _action;
-		time = float.Parse(_time);
+		time = float.Parse(_time, CultureInfo.InvariantCulture);
 
 		camera = c;
 	}
@@ -76,8 +77,8 @@ public partial class CameraAction
 
 			case "position":
 
-				pos.x = parameters.ContainsKey("x") ? float.Parse(parameters["x"]) : 0.0f;
-				pos.y = parameters.ContainsKey("y") ? float.Parse(parameters["y"]) : 0.0f;
+				pos.x = parameters.ContainsKey("x") ? float.Parse(parameters["x"], CultureInfo.InvariantCulture) : 0.0f;
+				pos.y = parameters.ContainsKey("y") ? float.Parse(parameters["y"], CultureInfo.InvariantCulture) : 0.0f;
 				break;
 
 			default:
@@ -89,7 +90,7 @@ public partial class CameraAction
 		//Damp
 		if (parameters.ContainsKey("damp"))
 		{
-			damp = float.Parse(parameters["damp"]);
+			damp = float.Parse(parameters["damp"], CultureInfo.InvariantCulture);
 		}
 
 		//Zoom
@@ -100,13 +101,13 @@ public partial class CameraAction
 
 		//Camera Shake
 		if (parameters.ContainsKey("shake")) {
-			shake = float.Parse(parameters["shake"]);
+			shake = float.Parse(parameters["shake"], CultureInfo.InvariantCulture);
 		}
 
 		//Shake Magnitude
 		if (parameters.ContainsKey("shakeMagnitude"))
 		{
-			shakeMagnitude = float.Parse(parameters["shakeMagnitude"]);
+			shakeMagnitude = float.Parse(parameters["shakeMagnitude"], CultureInfo.InvariantCulture);
 		}
 
 		//Ball Activate
@@ -130,7 +131,7 @@ public partial class CameraAction
 
 		if (parameters.ContainsKey("orthoSize"))
 		{
-			camera.GetComponent<HollywoodCameraScript>().setOrthoSize(float.Parse(parameters["orthoSize"]));
+			camera.GetComponent<HollywoodCameraScript>().setOrthoSize(float.Parse(parameters["orthoSize"], CultureInfo.InvariantCulture));
 		}
 	}
 

@@ -10,6 +10,7 @@ using UI = UnityEngine.UI;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Linq;
+using System.Globalization;
 
 public partial class ballScript : NetworkBehaviour
 {
@@ -1215,24 +1216,24 @@ public partial class ballScript : NetworkBehaviour
 
             foreach (XElement ballPhysics in ball.Elements("physics"))
             {
-                newData.mass = float.Parse((string)ballPhysics.Element("mass").Value);
-                newData.angularDrag = float.Parse((string)ballPhysics.Element("angularDrag").Value);
-                newData.drag = float.Parse((string)ballPhysics.Element("drag").Value);
-                newData.radius = float.Parse((string)ballPhysics.Element("radius").Value);
-                newData.thrust = float.Parse((string)ballPhysics.Element("thrust").Value);
+                newData.mass = float.Parse((string)ballPhysics.Element("mass").Value, CultureInfo.InvariantCulture);
+                newData.angularDrag = float.Parse((string)ballPhysics.Element("angularDrag").Value, CultureInfo.InvariantCulture);
+                newData.drag = float.Parse((string)ballPhysics.Element("drag").Value, CultureInfo.InvariantCulture);
+                newData.radius = float.Parse((string)ballPhysics.Element("radius").Value, CultureInfo.InvariantCulture);
+                newData.thrust = float.Parse((string)ballPhysics.Element("thrust").Value, CultureInfo.InvariantCulture);
                 newData.material = (string)ballPhysics.Element("material").Value;
-                newData.airDefault = float.Parse((string)ballPhysics.Element("air_default").Value);
-                newData.airMin = float.Parse((string)ballPhysics.Element("air_min").Value);
-                newData.airMax = float.Parse((string)ballPhysics.Element("air_max").Value);
+                newData.airDefault = float.Parse((string)ballPhysics.Element("air_default").Value, CultureInfo.InvariantCulture);
+                newData.airMin = float.Parse((string)ballPhysics.Element("air_min").Value, CultureInfo.InvariantCulture);
+                newData.airMax = float.Parse((string)ballPhysics.Element("air_max").Value, CultureInfo.InvariantCulture);
             }
 
             foreach (XElement ballGraphics in ball.Elements("graphics"))
             {
                 newData.sprite = (string)ballGraphics.Element("sprite").Value;
                 newData.color = new Color(
-                    float.Parse((string)ballGraphics.Element("color").Attribute("red").Value),
-                    float.Parse((string)ballGraphics.Element("color").Attribute("green").Value),
-                    float.Parse((string)ballGraphics.Element("color").Attribute("blue").Value));
+                    float.Parse((string)ballGraphics.Element("color").Attribute("red").Value, CultureInfo.InvariantCulture),
+                    float.Parse((string)ballGraphics.Element("color").Attribute("green").Value, CultureInfo.InvariantCulture),
+                    float.Parse((string)ballGraphics.Element("color").Attribute("blue").Value, CultureInfo.InvariantCulture));
             }
 
             foreach (XElement ballSounds in ball.Elements("sounds"))

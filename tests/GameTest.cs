@@ -1,6 +1,7 @@
 // Test base: every test starts from an empty stand-in scene, its own PlayerPrefs file and fresh
 // game statics (tests share them, so they run one at a time).
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -17,6 +18,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a comma-decimal locale: the data files must read the same
         PlayerPrefs.path = prefs;
         Achievements.achievements.Clear();
         typeof(BodyParts).GetField("_parts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

@@ -331,9 +331,9 @@ public class LevelSessionTests : GameTest
     {
         FPSDisplay f = Lv.Load().gameObject.AddComponent<FPSDisplay>();
         Run(2);
-        Assert.Contains(GUI.labels, l => l.text == "20.0 ms (50 fps)");
+        Assert.Contains(GUI.labels, l => l.text == "20,0 ms (50 fps)");
         f.currentFPS();
         Run(0.5f);
-        Assert.Equal(10, Debug.logs.Count(l => l.Contains("20.0 ms (50 fps)")));
+        Assert.Equal(10, Debug.logs.Count(l => l.Contains("20,0 ms (50 fps)")));
     }
 }
