@@ -82,7 +82,8 @@ public class cameraScript : MonoBehaviour {
 
 	void Update()
     {
-        
+        if (damp == cameraDamp) // not during the opening sequence, which keeps the ball off
+            updateZoom();
     }
     
 
@@ -99,7 +100,7 @@ public class cameraScript : MonoBehaviour {
 		Vector3 diff = ball.transform.position - GetComponent<Camera> ().ViewportToWorldPoint (new Vector3 ((float)0.5, (float)0.5, ballScrPos.z));
 
 		// Assign wanted position
-		Vector3 wantedPosition = (ball.transform.position + diff);
+		Vector3 wantedPosition = (transform.position + diff);
 
 		// Move us smoothly to wanted position
 		transform.position = Vector3.SmoothDamp(transform.position, wantedPosition, ref velocity, damp);

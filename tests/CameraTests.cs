@@ -144,6 +144,10 @@ public class CameraTests : GameTest
         c.ball.transform.position = new Vector3(-90, 0.5f, 0);
         Run(2);
         Assert.Equal(-100 + 44, Lv.Cam.x, 2);
+        c.toggleZoom(); Run(2);
+        Assert.True(Camera.main.orthographicSize > 40 && !Lv.Active(c.ball.GetComponent<ballScript>()));
+        c.toggleZoom(); Run(2);
+        Assert.True(Camera.main.orthographicSize < 21 && Lv.Active(c.ball.GetComponent<ballScript>()));
         Assert.Empty(Errors());
     }
 }
