@@ -29,6 +29,11 @@ public class dropShadow : MonoBehaviour {
         go.GetComponent<SpriteRenderer>().sprite = shadow;
     }
 
+    void OnDestroy()
+    {
+        Destroy(go); // unparented, so not destroyed with this object
+    }
+
     public void toggle()
     {
         if (this.go != null)

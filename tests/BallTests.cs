@@ -266,6 +266,8 @@ public class BallTests : GameTest
         Assert.False(shadow.enabled);
         ds.toggle();
         Assert.True(shadow.enabled);
+        UnityEngine.Object.DestroyImmediate(ds); Engine.Frame();
+        Assert.Null(GameObject.Find("DropShadow"));
         Assert.Empty(Errors());
     }
 
