@@ -377,7 +377,7 @@ public partial class ballScript : NetworkBehaviour
             deflateParticles.SetActive(false);
         }
 
-        if (airCurrent != airDefault)
+        if (airCurrent != airDefault && deflateUI)
         {
             deflateUI.gameObject.SetActive(true);
             deflateUI.show(airCurrent, airMax, airMin);
@@ -517,7 +517,7 @@ public partial class ballScript : NetworkBehaviour
 
     public void SwitchBall(ball_type newBall)
     {
-        SwitchBall(currentBall, false);
+        SwitchBall(newBall, false);
     }
 
     public void SwitchBall(ball_type newBall, bool forceSwitch)
@@ -739,7 +739,7 @@ public partial class ballScript : NetworkBehaviour
 
     void OnCollisionExit2D(Collision2D coll)
     {
-        if (coll.gameObject.name == "platform")
+        if (coll.gameObject.tag == "platform")
         {
             hittable = false;
         }
