@@ -133,7 +133,7 @@ public class UISwingMeterScript : MonoBehaviour {
             offset = oneStar - 10;
         }
 
-        if (oneStar < 10)
+        if (oneStar <= 10)
         {
             from = 1;
             to = oneStar + 1;
