@@ -27,6 +27,8 @@ public class ghostBallPhysicsTestScript : MonoBehaviour
 	{
 		StartCoroutine(deleteBall());
 		rb = GetComponent<Rigidbody2D>();
+		linearDrag = rb.drag;
+		angularDrag = rb.angularDrag;
 	}
 
 	private void FixedUpdate()
@@ -52,6 +54,7 @@ public class ghostBallPhysicsTestScript : MonoBehaviour
 
 			nCollider.transform.position = col.gameObject.transform.position;
 			nCollider.transform.rotation = col.gameObject.transform.rotation;
+			nCollider.transform.SetParent(col.gameObject.transform); // so the Find above sees the copy
 
 			foreach (BoxCollider2D bc in boxcol)
 			{

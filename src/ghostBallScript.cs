@@ -161,6 +161,7 @@ public class ghostBallScript : MonoBehaviour
 
 		nCollider.transform.position = coll.gameObject.transform.position;
 		nCollider.transform.rotation = coll.gameObject.transform.rotation;
+		nCollider.transform.SetParent(coll.gameObject.transform); // so the Find above sees the copy
 
 		foreach (BoxCollider2D bc in boxcol)
 		{
