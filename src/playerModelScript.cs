@@ -37,7 +37,7 @@ public partial class playerModelScript : MonoBehaviour {
 			}
 		}
 
-        if (leg.eulerAngles.z < 2f && leg.eulerAngles.z > -2f && particles != null) {
+        if ((leg.eulerAngles.z < 2f || leg.eulerAngles.z > 358f) && particles != null) {
             particles.Stop();
         }
 

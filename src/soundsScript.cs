@@ -57,7 +57,7 @@ public class soundsScript : MonoBehaviour {
 		if (p != null) {
 			source.clip = p.clip;
 			source.volume = Mathf.Clamp01 (volume * _volume);
-			source.PlayOneShot (p.clip, volume*_volume);
+			source.PlayOneShot (p.clip); // the source volume above already holds volume*_volume
 		}
 
 	}
