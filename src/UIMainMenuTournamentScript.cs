@@ -16,7 +16,7 @@ public class UIMainMenuTournamentScript : MonoBehaviour {
 	GameObject startButton;
 	
 
-	string course = "";
+	string course = "office";
 	bool player1Active = true;
 	bool player2Active = false;
 	bool player3Active = false;

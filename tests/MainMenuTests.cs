@@ -182,6 +182,10 @@ public class MainMenuTests : GameTest
         Click("MenuTournament/UIButtonStart", 2);
         Assert.Equal("SiteLevel1", Scene);
         Assert.Equal((GameMode.gamemode.TOURNAMENT, 2), (Cs.currentMode, Cs.data.mpPlayers));
+        BackToMenu();
+        Click("MenuMain/UIButtonTournament");
+        Click("MenuTournament/UIButtonStart", 2);
+        Assert.Equal("OfficeLevel1", Scene);
         Assert.Empty(Errors());
     }
 
