@@ -84,7 +84,7 @@ public class UIMainMenuScript : MonoBehaviour {
 			if(windowOut.gameObject.activeSelf==true)
 			{
 				if(windowOut.localScale.x>0){
-					windowOut.localScale -= new Vector3(4 * Time.deltaTime, 4 * Time.deltaTime, windowOut.localScale.z);
+					windowOut.localScale -= new Vector3(4 * Time.deltaTime, 4 * Time.deltaTime, 0);
 				}
 				else{
 					windowOut.gameObject.SetActive(false);
@@ -93,7 +93,7 @@ public class UIMainMenuScript : MonoBehaviour {
 		}
 		if(windowIn.gameObject.activeSelf==true){
 			if(windowIn.localScale.x<1.0f){
-				windowIn.localScale += new Vector3(4 * Time.deltaTime, 4 * Time.deltaTime, windowIn.localScale.z);
+				windowIn.localScale += new Vector3(4 * Time.deltaTime, 4 * Time.deltaTime, 0);
 			}
 		}
 	}
