@@ -430,17 +430,17 @@ public class UIMainMenuScript : MonoBehaviour {
 			courseLevelMultiplier = 0;
 			setState (menustate.LEVEL1);
 		}
-		if (c == "sewer")
+		if (c == "sewer" && lastLevel >= 18)
 		{
 			courseLevelMultiplier = 1;
 				setState (menustate.LEVEL1);
 		}
-		if (c =="site")
+		if (c =="site" && lastLevel >= 36)
 		{
 			courseLevelMultiplier = 2;
 				setState (menustate.LEVEL1);
 		}
-		if (c == "mall")
+		if (c == "mall" && lastLevel >= 54)
 		{
 			courseLevelMultiplier = 3;
 			setState (menustate.LEVEL1);

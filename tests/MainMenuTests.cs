@@ -164,7 +164,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void TournamentStartsTheChosenCourseWithTheChosenPlayers()
     {
-        StartGame(2);
+        StartGame(Enumerable.Repeat(3, 54).ToArray());
         Click("MenuMain/UIButtonStart");
         Click("MenuCourse/CourseButtonMall/UIButtonCourseMall");
         Assert.Equal("4-1", Text("MenuLevel1/LevelSelectButton1/UIButtonLevel/LevelNumberText"));
