@@ -164,7 +164,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void TournamentStartsTheChosenCourseWithTheChosenPlayers()
     {
-        StartGame(2);
+        StartGame(Enumerable.Repeat(3, 54).ToArray());
         Click("MenuMain/UIButtonStart");
         Click("MenuCourse/CourseButtonMall/UIButtonCourseMall");
         Assert.Equal("4-1", Text("MenuLevel1/LevelSelectButton1/UIButtonLevel/LevelNumberText"));
@@ -182,6 +182,10 @@ public class MainMenuTests : GameTest
         Click("MenuTournament/UIButtonStart", 2);
         Assert.Equal("SiteLevel1", Scene);
         Assert.Equal((GameMode.gamemode.TOURNAMENT, 2), (Cs.currentMode, Cs.data.mpPlayers));
+        BackToMenu();
+        Click("MenuMain/UIButtonTournament");
+        Click("MenuTournament/UIButtonStart", 2);
+        Assert.Equal("OfficeLevel1", Scene);
         Assert.Empty(Errors());
     }
 
