@@ -30,7 +30,7 @@ public class shopLevelScript: MonoBehaviour {
 		}
 
 		//atm doubling of skins is possible
-		for (int i = 0; i < 200; i++) {
+		for (int i = 0; i < 200 && allNotUnlocked.Count > 0; i++) { // no items once every part is unlocked
 			GameObject g = Instantiate (shopLevelItem);
 
 			g.transform.position = transform.position;

@@ -94,6 +94,10 @@ public class ShopAndDecorationTests : GameTest
         screen.Find("UIRedoShopButton").GetComponent<Button>().onClick.Invoke();
         Run(2);
         Assert.Equal("ShopLevel", SceneManager.GetActiveScene().name);
+        Achievements.achievements.ForEach(a => a.unlocked = true);   // all parts unlocked: a shop with no items
+        Shop();
+        Run(0.1f);
+        Assert.Empty(Object.FindObjectsOfType<shopItemScript>());
         Assert.Empty(Errors());
     }
 
