@@ -46,6 +46,7 @@ public class gateScript : MonoBehaviour {
         else if(currentDirection == direction.DOWN)
         {
             gateInner.transform.position -= new Vector3(0, gateSpeedDown * Time.deltaTime, 0);
+            gateInner.GetComponent<BoxCollider2D>().enabled = true;
 
             if (gateInner.transform.localPosition.y < -2.24f)
             {

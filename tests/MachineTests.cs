@@ -39,6 +39,7 @@ public class MachineTests : GameTest
         g.activate((int)gateScript.direction.DOWN, false);
         Run(1);
         Assert.Equal(7.8, inner.localPosition.y, 0.1);
+        Assert.True(inner.GetComponent<BoxCollider2D>().enabled);
         g.deactivate(0, false);
         Run(0.25f);
         Assert.Equal(8.8, inner.localPosition.y, 0.1);
