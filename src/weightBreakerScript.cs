@@ -25,6 +25,7 @@ public class weightBreakerScript : MonoBehaviour
 
     void Update()
     {
+        destructibleRaycastCounter = 0;
         if (rb.velocity != velocity)
         {
             destructibleRaycast();

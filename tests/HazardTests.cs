@@ -206,7 +206,7 @@ public class HazardTests : GameTest, IDisposable
         var weak = Wall(36, 10); Breaker(30, 10, 1, 20);
         var closed = Wall(36, 15); Breaker(30, 15, 10, 20);
         closed.GetComponent<weightBreakableScript>().other = false;
-        var passed = Wall(35, 20); Breaker(30, 20, 10, 20); Breaker(33, 20, 1, 0).isKinematic = true;
+        var passed = Wall(35, 20); var thrown = Breaker(30, 20, 10, 20); Breaker(33, 20, 1, 0).isKinematic = true;
         var chained = Wall(37, 30); Breaker(30, 30, 10, 20); Breaker(33, 30, 1, 0).isKinematic = true; Breaker(35, 30, 1, 0).isKinematic = true;
         var balls = Wall(36, 25);
         ball.AddComponent<weightBreakerScript>();
@@ -219,6 +219,8 @@ public class HazardTests : GameTest, IDisposable
         bs.currentBall = ballScript.ball_type.FOOTBALL;
         Fly(ball, 32, 25, 40);
         Run(0.5f); Assert.NotEmpty(balls.slices);
+        for (int i = 0; i < 6; i++) { Fly(thrown.gameObject, 30, 20, 20); Run(0.3f); }   // relayed again and again
+        Assert.Equal(7, passed.slices.Count);
     }
 
     [Fact]
