@@ -10,7 +10,7 @@ public class TextureTileScript : MonoBehaviour {
 	public string sortingLayer = "Background";
 
 	void Start () {
-		GetComponent<Renderer>().sharedMaterial.mainTextureScale = new Vector2(transform.localScale.x/scaleFactor, transform.localScale.z/scaleFactor);
+		(Application.isPlaying ? GetComponent<Renderer>().material : GetComponent<Renderer>().sharedMaterial).mainTextureScale = new Vector2(transform.localScale.x/scaleFactor, transform.localScale.z/scaleFactor);
 
 		GetComponent<Renderer>().sortingLayerName = sortingLayer;
 	}

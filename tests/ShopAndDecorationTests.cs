@@ -183,11 +183,15 @@ public class ShopAndDecorationTests : GameTest
         MeshRenderer tiled = new GameObject("Tiled").AddComponent<MeshRenderer>();
         tiled.transform.localScale = new Vector3(10, 1, 20);
         tiled.gameObject.AddComponent<TextureTileScript>();
+        MeshRenderer tiled2 = new GameObject("Tiled2").AddComponent<MeshRenderer>();   // same material, own tiling
+        tiled2.sharedMaterial = tiled.sharedMaterial;
+        tiled2.gameObject.AddComponent<TextureTileScript>();
         SpriteRenderer sorted = new GameObject("Sorted").AddComponent<SpriteRenderer>();
         SortingLayerScript sl = sorted.gameObject.AddComponent<SortingLayerScript>();
         (sl.sortingLayer, sl.sortingOrder) = ("Foreground", 4);
         Engine.Frame();
         Assert.Equal((new Vector2(2, 4), "Background"), (tiled.sharedMaterial.mainTextureScale, tiled.sortingLayerName));
+        Assert.Equal(new Vector2(0.2f, 0.2f), tiled2.sharedMaterial.mainTextureScale);
         Assert.Equal(("Foreground", 4), (sorted.sortingLayerName, sorted.sortingOrder));
         tiled.transform.localScale = new Vector3(5, 1, 5);
         tiled.SendMessage("OnDrawGizmosSelected");
