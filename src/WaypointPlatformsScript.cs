@@ -44,7 +44,7 @@ public class WaypointPlatformsScript : MonoBehaviour
     //plot the platforms route in the scene view
     void OnDrawGizmos()
     {
-        originPosition = transform.position;
+        if (!Application.isPlaying) originPosition = transform.position; //while playing, keep the origin Start set
         Gizmos.color = new Color(1, 1, 0, .3f);
         Vector2 previousWaypoint = Vector3.zero;
         if (waypoints.Length > 0)

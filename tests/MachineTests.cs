@@ -85,6 +85,7 @@ public class MachineTests : GameTest
         foreach (var (t, x, y) in new[] { (2f, 5f, 2f), (1.5f, 5f, 5f), (2.5f, 1f, 2f), (2f, 5f, 2f) })
         {
             Run(t);
+            plat.SendMessage("OnDrawGizmos");   // drawn in the scene view while playing
             Near(x, y, saw.transform.position, 0.2f);
             Near(x, y, plat.transform.position, 0.2f);
         }
