@@ -42,7 +42,7 @@ public class sawbladeScript : MonoBehaviour
     void OnDrawGizmos()
     {
 
-        originPosition = transform.position;
+        if (!Application.isPlaying) originPosition = transform.position; //while playing, keep the origin Start set
 
         Vector2 originLocal = Vector3.zero;
         Gizmos.color = new Color(1, 1, 0, 0.3F);
