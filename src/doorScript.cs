@@ -55,7 +55,7 @@ public partial class doorScript : MonoBehaviour {
             }
             else
             {
-                if(!broken)
+                if(!broken && !shake)
                 {
                     preShakePosition = transform.position;
                     shake = true;
