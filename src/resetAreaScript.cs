@@ -5,10 +5,10 @@ public class resetAreaScript : MonoBehaviour
     void OnDrawGizmos()
     {
         Gizmos.color = new Color(1, 0, 0, 0.5F);
-        float height = this.GetComponent<BoxCollider2D>().size.x;
-        float width = this.GetComponent<BoxCollider2D>().size.y;
+        float width = this.GetComponent<BoxCollider2D>().size.x;
+        float height = this.GetComponent<BoxCollider2D>().size.y;
         Vector3 vectorOffset = new Vector3(this.GetComponent<BoxCollider2D>().offset.x, this.GetComponent<BoxCollider2D>().offset.y, 0);
-        Gizmos.DrawCube(transform.position + vectorOffset, new Vector3(height, width, 1f));
+        Gizmos.DrawCube(transform.position + vectorOffset, new Vector3(width, height, 1f));
 
     }
 
