@@ -97,7 +97,7 @@ public class cameraScript : MonoBehaviour {
 		Vector3 ballScrPos = GetComponent<Camera> ().WorldToScreenPoint (ball.transform.position);
 
 		// Calculate difference, which we will need to "slide" player until they are centered on screen
-		Vector3 diff = ball.transform.position - GetComponent<Camera> ().ViewportToWorldPoint (new Vector3 ((float)0.5, (float)0.5, ballScrPos.z));
+		Vector3 diff = ball.transform.position - GetComponent<Camera> ().ViewportToWorldPoint (new Vector3 (0.5f, 0.5f, ballScrPos.z));
 
 		// Assign wanted position
 		Vector3 wantedPosition = (transform.position + diff);
@@ -117,7 +117,7 @@ public class cameraScript : MonoBehaviour {
 		float halfheight = (int)Camera.main.orthographicSize;
 		// Both half sizes are truncated to whole units; for example, orthographicSize 20.7 on a
 		// 1920×1080 screen gives halfheight 20 and halfwidth (int)(20*1920/1080) = 35.
-		float halfwidth = (int)(((float)halfheight * Screen.width) / Screen.height);
+		float halfwidth = (int)((halfheight * Screen.width) / Screen.height);
 		
 		// Calculate camera's bounds
 		cboundsRight = halfwidth + cami.x;

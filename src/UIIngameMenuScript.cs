@@ -325,7 +325,7 @@ public class UIIngameMenuScript : MonoBehaviour
 
     void buttonActionToggleZoom()
     {
-        (Camera.main.GetComponent<HollywoodCameraScript>()).toggleZoom();
+        Camera.main.GetComponent<HollywoodCameraScript>().toggleZoom();
     }
 
     void buttonActionSwitchBall()

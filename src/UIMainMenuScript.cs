@@ -58,7 +58,7 @@ public class UIMainMenuScript : MonoBehaviour {
 				if(cs.data.openLevelSelectionMenu)
 				{
 					cs.data.openLevelSelectionMenu=false;
-					courseLevelMultiplier = Mathf.RoundToInt( cs.data.lastLevel.course-1);
+					courseLevelMultiplier = cs.data.lastLevel.course-1;
 					setState(menustate.LEVEL1);
 
 				}
@@ -102,8 +102,8 @@ public class UIMainMenuScript : MonoBehaviour {
 		windowOut = windowIn;
 		windowIn = transform.Find (wIn);
 		windowIn.gameObject.SetActive (true);
-		windowOut.localScale = Vector3.one + new Vector3(0,0,0);
-		windowIn.localScale = Vector3.zero + new Vector3(0,0,1);
+		windowOut.localScale = Vector3.one;
+		windowIn.localScale = new Vector3(0,0,1);
 	}
 
 	void setState(menustate newState)

@@ -135,7 +135,7 @@ public partial class ballScript : NetworkBehaviour
         cs = controller.GetComponent<controllerScript>();
 
         // create PlayerModel where its going to shoot the ball
-        GameObject g = Instantiate(playerModel) as GameObject;
+        GameObject g = Instantiate(playerModel);
         currentPlayerModel = g.GetComponent<playerModelScript>();
         currentPlayerModel.ball = gameObject;
         currentPlayerModel.transform.position = new Vector3(-500000, -500000, -5000);     // make invisible
@@ -1021,7 +1021,7 @@ public partial class ballScript : NetworkBehaviour
             }
             
 
-            GameObject newG = Instantiate(ballPredictor, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject newG = Instantiate(ballPredictor, Vector3.zero, Quaternion.identity);
             ballPredictorScript newGscript = newG.GetComponent<ballPredictorScript>();
             newGscript.setPositions(positionList, i, 0.75f);
 
@@ -1079,7 +1079,7 @@ public partial class ballScript : NetworkBehaviour
             {
                 if (hit.transform.gameObject.tag != "Player")
                 {
-                    GameObject ghost = Instantiate(GhostBallPhysicTest, transform.position, Quaternion.identity) as GameObject;
+                    GameObject ghost = Instantiate(GhostBallPhysicTest, transform.position, Quaternion.identity);
                     ghost.transform.position = start;
                     ghost.GetComponent<ghostBallPhysicsTestScript>().setParameters(startVel, gameObject, i);
                     spawnedGhostBall = true;
@@ -1104,7 +1104,7 @@ public partial class ballScript : NetworkBehaviour
             if (i + 1 >= positions.Count)
                 break;
 
-            GameObject newG = Instantiate(ballPredictor, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject newG = Instantiate(ballPredictor, Vector3.zero, Quaternion.identity);
             ballPredictorScript newGscript = newG.GetComponent<ballPredictorScript>();
             newGscript.setPositions(positions, i, 0.75f);
 
@@ -1211,35 +1211,35 @@ public partial class ballScript : NetworkBehaviour
         foreach (XElement ball in allEntries)
         {
             BallData newData = new BallData();
-            newData.id = (string)ball.Attribute("id").Value;
+            newData.id = ball.Attribute("id").Value;
 
 
             foreach (XElement ballPhysics in ball.Elements("physics"))
             {
-                newData.mass = float.Parse((string)ballPhysics.Element("mass").Value, CultureInfo.InvariantCulture);
-                newData.angularDrag = float.Parse((string)ballPhysics.Element("angularDrag").Value, CultureInfo.InvariantCulture);
-                newData.drag = float.Parse((string)ballPhysics.Element("drag").Value, CultureInfo.InvariantCulture);
-                newData.radius = float.Parse((string)ballPhysics.Element("radius").Value, CultureInfo.InvariantCulture);
-                newData.thrust = float.Parse((string)ballPhysics.Element("thrust").Value, CultureInfo.InvariantCulture);
-                newData.material = (string)ballPhysics.Element("material").Value;
-                newData.airDefault = float.Parse((string)ballPhysics.Element("air_default").Value, CultureInfo.InvariantCulture);
-                newData.airMin = float.Parse((string)ballPhysics.Element("air_min").Value, CultureInfo.InvariantCulture);
-                newData.airMax = float.Parse((string)ballPhysics.Element("air_max").Value, CultureInfo.InvariantCulture);
+                newData.mass = float.Parse(ballPhysics.Element("mass").Value, CultureInfo.InvariantCulture);
+                newData.angularDrag = float.Parse(ballPhysics.Element("angularDrag").Value, CultureInfo.InvariantCulture);
+                newData.drag = float.Parse(ballPhysics.Element("drag").Value, CultureInfo.InvariantCulture);
+                newData.radius = float.Parse(ballPhysics.Element("radius").Value, CultureInfo.InvariantCulture);
+                newData.thrust = float.Parse(ballPhysics.Element("thrust").Value, CultureInfo.InvariantCulture);
+                newData.material = ballPhysics.Element("material").Value;
+                newData.airDefault = float.Parse(ballPhysics.Element("air_default").Value, CultureInfo.InvariantCulture);
+                newData.airMin = float.Parse(ballPhysics.Element("air_min").Value, CultureInfo.InvariantCulture);
+                newData.airMax = float.Parse(ballPhysics.Element("air_max").Value, CultureInfo.InvariantCulture);
             }
 
             foreach (XElement ballGraphics in ball.Elements("graphics"))
             {
-                newData.sprite = (string)ballGraphics.Element("sprite").Value;
+                newData.sprite = ballGraphics.Element("sprite").Value;
                 newData.color = new Color(
-                    float.Parse((string)ballGraphics.Element("color").Attribute("red").Value, CultureInfo.InvariantCulture),
-                    float.Parse((string)ballGraphics.Element("color").Attribute("green").Value, CultureInfo.InvariantCulture),
-                    float.Parse((string)ballGraphics.Element("color").Attribute("blue").Value, CultureInfo.InvariantCulture));
+                    float.Parse(ballGraphics.Element("color").Attribute("red").Value, CultureInfo.InvariantCulture),
+                    float.Parse(ballGraphics.Element("color").Attribute("green").Value, CultureInfo.InvariantCulture),
+                    float.Parse(ballGraphics.Element("color").Attribute("blue").Value, CultureInfo.InvariantCulture));
             }
 
             foreach (XElement ballSounds in ball.Elements("sounds"))
             {
-                newData.ballHitSound = (string)ballSounds.Element("ballHitSound").Value;
-                newData.ballCollisionSound = (string)ballSounds.Element("ballCollisionSound").Value;
+                newData.ballHitSound = ballSounds.Element("ballHitSound").Value;
+                newData.ballCollisionSound = ballSounds.Element("ballCollisionSound").Value;
             }
             balldata.Add(newData.id, newData);
         }

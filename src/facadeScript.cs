@@ -62,7 +62,7 @@ public class facadeScript : MonoBehaviour {
 		obj.transform.SetParent (this.transform);
 		obj.transform.position = pos;
 
-		SpriteRenderer sr = obj.AddComponent<SpriteRenderer> () as SpriteRenderer;
+		SpriteRenderer sr = obj.AddComponent<SpriteRenderer> ();
 		if (type == "FacadeShort") {
 			sr.sprite = facadeShort;
 		}

@@ -67,7 +67,7 @@ public class ghostBallScript : MonoBehaviour
 		currentBall = newBall;
 
 
-		if ((int)currentBall == (int)ball_type.FOOTBALL)
+		if (currentBall == ball_type.FOOTBALL)
 		{
 			gameObject.GetComponent<SpriteRenderer>().sprite = sprite_football;
 			gameObject.GetComponent<Rigidbody2D>().mass = 1.0f;

@@ -484,7 +484,7 @@ public class playerData : MonoBehaviour {
         if (tr != null && tr.theme != currentMusicTheme) {
             AudioSource m1 = transform.Find("Music").GetComponent<AudioSource>();
             if (m1 && GetType().GetField("musicTheme" + tr.theme) != null) {
-                m1.clip = (AudioClip) GetType().GetField("musicTheme" + tr.theme).GetValue((object)this);
+                m1.clip = (AudioClip) GetType().GetField("musicTheme" + tr.theme).GetValue(this);
                 m1.Play();
                 currentMusicTheme = tr.theme;
             }
