@@ -66,8 +66,8 @@ public partial class doorScript : MonoBehaviour {
 
     public void addForces()
     {
-        Rigidbody2D[] ribi = transform.GetComponentsInChildren<Rigidbody2D>();
-        foreach(Rigidbody2D r in ribi)
+        Rigidbody2D[] rigidbodies = transform.GetComponentsInChildren<Rigidbody2D>();
+        foreach(Rigidbody2D r in rigidbodies)
         {
             Vector3 direction = r.transform.Find("Collider").position - breaker.transform.position;
             direction = new Vector3(direction.x * Mathf.Abs(breaker.velocity.x), direction.y * Mathf.Abs(breaker.velocity.y), direction.z);
@@ -81,10 +81,10 @@ public partial class doorScript : MonoBehaviour {
         if (broken) return;
         Transform particle = transform.Find("particles");
 
-        Vector2 normalizedSpeedVector = breaker.GetComponent<weightBreakerScript>().velocity;
+        Vector2 breakerVelocity = breaker.GetComponent<weightBreakerScript>().velocity;
         particle.position = breaker.transform.position;
-        particle.LookAt(breaker.transform.position + (Vector3)normalizedSpeedVector);
-        particle.GetComponent<ParticleSystem>().startSpeed = normalizedSpeedVector.magnitude;
+        particle.LookAt(breaker.transform.position + (Vector3)breakerVelocity);
+        particle.GetComponent<ParticleSystem>().startSpeed = breakerVelocity.magnitude;
         particle.GetComponent<ParticleSystem>().Play();
     }
 

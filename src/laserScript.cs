@@ -19,8 +19,8 @@ public class laserScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         
-        Vector3 gscale = ball.transform.position - laser.transform.position;
-        laser.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(gscale.y, gscale.x) * Mathf.Rad2Deg + 90);
+        Vector3 toBall = ball.transform.position - laser.transform.position;
+        laser.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(toBall.y, toBall.x) * Mathf.Rad2Deg + 90);
     }
 
     void showLoadingLine()

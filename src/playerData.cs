@@ -186,14 +186,14 @@ public class playerData : MonoBehaviour {
         return count;
     }
 
-	public void savePlayerAppearance(string playerHead1, string playerBody1, string playerBat1) {
-		PlayerPrefs.SetString(currentProfile + "playerHead", playerHead1);
-		PlayerPrefs.SetString(currentProfile + "playerBody", playerBody1);
-		PlayerPrefs.SetString(currentProfile + "playerBat", playerBat1);
+	public void savePlayerAppearance(string head, string body, string bat) {
+		PlayerPrefs.SetString(currentProfile + "playerHead", head);
+		PlayerPrefs.SetString(currentProfile + "playerBody", body);
+		PlayerPrefs.SetString(currentProfile + "playerBat", bat);
 
-		playerHead = playerHead1;
-		playerBody = playerBody1;
-		playerBat = playerBat1;
+		playerHead = head;
+		playerBody = body;
+		playerBat = bat;
 	}
 
 	public void changeProfile(int profileNumber) {
@@ -482,18 +482,18 @@ public class playerData : MonoBehaviour {
         }
 
         if (tr != null && tr.theme != currentMusicTheme) {
-            AudioSource m1 = transform.Find("Music").GetComponent<AudioSource>();
-            if (m1 && GetType().GetField("musicTheme" + tr.theme) != null) {
-                m1.clip = (AudioClip) GetType().GetField("musicTheme" + tr.theme).GetValue(this);
-                m1.Play();
+            AudioSource music = transform.Find("Music").GetComponent<AudioSource>();
+            if (music && GetType().GetField("musicTheme" + tr.theme) != null) {
+                music.clip = (AudioClip) GetType().GetField("musicTheme" + tr.theme).GetValue(this);
+                music.Play();
                 currentMusicTheme = tr.theme;
             }
         }
     }
 
     public void stopMusic() {
-        AudioSource audioSourceMusic1 = transform.Find("Music").GetComponent<AudioSource>();
-        audioSourceMusic1.Stop();
+        AudioSource music = transform.Find("Music").GetComponent<AudioSource>();
+        music.Stop();
         currentMusicTheme = string.Empty; // so playMusic starts the theme again
     }
 
