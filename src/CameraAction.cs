@@ -167,18 +167,18 @@ public partial class CameraAction
 			case "position":
 				
 				posOfObject = camera.GetComponent<Camera>().WorldToScreenPoint(pos);
-				var deltat = pos - camera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(0.5f, 0.5f, posOfObject.z));
-				var destinationt = pos + deltat;
-				camera.transform.position = Vector3.SmoothDamp(camera.transform.position, destinationt, ref velocity, damp);
+				var deltaPos = pos - camera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(0.5f, 0.5f, posOfObject.z));
+				var destinationPos = pos + deltaPos;
+				camera.transform.position = Vector3.SmoothDamp(camera.transform.position, destinationPos, ref velocity, damp);
 				break;
 
 			case "mousefollow":
-				var ff = camera.GetComponent<Camera>().ScreenToWorldPoint((Vector2)Input.mousePosition);
+				var mousePos = camera.GetComponent<Camera>().ScreenToWorldPoint((Vector2)Input.mousePosition);
 
-				var deltaff = ff - camera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(0.5f, 0.5f, posOfObject.z));
-				var destinationff = ff + deltaff;
+				var deltaMouse = mousePos - camera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(0.5f, 0.5f, posOfObject.z));
+				var destinationMouse = mousePos + deltaMouse;
 
-				camera.transform.position = Vector3.SmoothDamp(camera.transform.position, destinationff, ref velocity, damp);
+				camera.transform.position = Vector3.SmoothDamp(camera.transform.position, destinationMouse, ref velocity, damp);
 
 				break;
 

@@ -111,7 +111,7 @@ public class cameraScript : MonoBehaviour {
 		tempPosition.z = -25;
 		
 		// Position of camera
-		Vector3 cami = Camera.main.transform.position;
+		Vector3 camPos = Camera.main.transform.position;
 		
 		// Orthographic size of camera
 		float halfheight = (int)Camera.main.orthographicSize;
@@ -120,12 +120,12 @@ public class cameraScript : MonoBehaviour {
 		float halfwidth = (int)((halfheight * Screen.width) / Screen.height);
 		
 		// Calculate camera's bounds
-		cboundsRight = halfwidth + cami.x;
+		cboundsRight = halfwidth + camPos.x;
 		// The visible rectangle is measured around Camera.main's current position, before the
 		// clamps below are applied.
-		cboundsLeft = (halfwidth * -1) + cami.x;
-		cboundsTop = halfheight + cami.y;
-		cboundsBottom = (halfheight * -1) + cami.y;
+		cboundsLeft = (halfwidth * -1) + camPos.x;
+		cboundsTop = halfheight + camPos.y;
+		cboundsBottom = (halfheight * -1) + camPos.y;
 		
 		
 		//Zoom out the camera, if the zoom is allowed, and we have room to zoom out

@@ -259,12 +259,12 @@ public class controllerScript : MonoBehaviour {
     /// </summary>
     public int getTotalSwings()
     {
-        int totalswingsint = 0;
+        int totalSwings = 0;
         foreach (KeyValuePair<int, int> entry in data.swings)
         {
-            totalswingsint += entry.Value;
+            totalSwings += entry.Value;
         }
-        return totalswingsint;
+        return totalSwings;
     }
 
     /// <summary>

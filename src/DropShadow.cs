@@ -66,14 +66,14 @@ public class dropShadow : MonoBehaviour {
             tryPos.x += this.gameObject.GetComponent<SpriteRenderer>().bounds.size.x/2;
             // The edge rays may reach 2 units past the centre hit, so a small drop at an edge
             // still counts as supported.
-            RaycastHit2D hit2 = Ray(tryPos, hit.distance + 2f);
+            RaycastHit2D hitRight = Ray(tryPos, hit.distance + 2f);
 
             // left edge of object
             tryPos.x -= this.gameObject.GetComponent<SpriteRenderer>().bounds.size.x;
-            RaycastHit2D hit3 = Ray(tryPos, hit.distance + 2f);
+            RaycastHit2D hitLeft = Ray(tryPos, hit.distance + 2f);
 
             
-            if (hit2.collider != null && hit3.collider != null)
+            if (hitRight.collider != null && hitLeft.collider != null)
             {
                 // Set settings
 

@@ -294,21 +294,21 @@ public class UIIngameMenuScript : MonoBehaviour
 
         mainMenuScreen.transform.localScale = new Vector3(0, 0, 0);
 
-        Button ntbtn = mainMenuScreen.transform.Find("PanelMain").Find("UIButtonNewGame").GetComponent<Button>();
+        btn = mainMenuScreen.transform.Find("PanelMain").Find("UIButtonNewGame").GetComponent<Button>();
         if (cs.useIngameUI)
         {
-            ntbtn.onClick.AddListener(() =>
+            btn.onClick.AddListener(() =>
             {
                 playerControl(false);
             });
         }
-        ntbtn = mainMenuScreen.transform.Find("PanelMain").Find("UIButtonOptions").GetComponent<Button>();
-        ntbtn.onClick.AddListener(() =>
+        btn = mainMenuScreen.transform.Find("PanelMain").Find("UIButtonOptions").GetComponent<Button>();
+        btn.onClick.AddListener(() =>
         {
             toggleOptionsMenu(true);
         });
-        ntbtn = mainMenuScreen.transform.Find("PanelOptions").Find("UIButtonReturn").GetComponent<Button>();
-        ntbtn.onClick.AddListener(() =>
+        btn = mainMenuScreen.transform.Find("PanelOptions").Find("UIButtonReturn").GetComponent<Button>();
+        btn.onClick.AddListener(() =>
         {
             toggleOptionsMenu(false);
         });

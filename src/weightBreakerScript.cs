@@ -49,8 +49,8 @@ public class weightBreakerScript : MonoBehaviour
 
     private void raycastSolver(float joules, Vector2 vel)
     {
-        RaycastHit2D[] hitinfo2 = Physics2D.RaycastAll(transform.position, vel, 2.0f);
-        foreach (RaycastHit2D hit in hitinfo2)
+        RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position, vel, 2.0f);
+        foreach (RaycastHit2D hit in hits)
         {
             if (hit.collider.transform != this.transform)
             {
@@ -98,9 +98,9 @@ public class weightBreakerScript : MonoBehaviour
 
                     if (joules > durability)
                     {
-                        float tmp = Mathf.Clamp((joules - durability) / 300, 0, 6);
+                        float sliceLength = Mathf.Clamp((joules - durability) / 300, 0, 6);
                         
-                        D2dDestructible.SliceAll(transform.position, transform.position + (Vector3)vel.normalized * tmp, 2, breakerTex, 1, -1);
+                        D2dDestructible.SliceAll(transform.position, transform.position + (Vector3)vel.normalized * sliceLength, 2, breakerTex, 1, -1);
                     }
                 }
                 else if (hit.collider && hit.collider.transform && hit.collider.transform.GetComponent<weightBreakerScript>() != null)
