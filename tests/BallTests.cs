@@ -1,4 +1,4 @@
-// Issue 6: the ball's jobs in the example's level scene, through ballScript and the scripts it calls.
+// The ball's jobs in the example's level scene, through ballScript and the scripts it calls.
 using System;
 using System.Linq;
 using Project.Scripts.Environment;
