@@ -114,7 +114,7 @@ public class UISwingMeterScript : MonoBehaviour {
             offset = 0;
         }
 
-        int from = offset + (oneStar > 10 ? 1 : 1);
+        int from = offset + 1;
         if (from + 10 > oneStar)
         {
             from = oneStar - 10;
@@ -258,9 +258,7 @@ public class UISwingMeterScript : MonoBehaviour {
             }
             else if (GameObject.FindGameObjectWithTag("Player").GetComponent<ballScript>().levelSwitchInProgress)
             {
-                {
-                    swingsText.GetComponent<Text>().text = (currentSwing - 1) + "/" + oneStar;
-                }
+                swingsText.GetComponent<Text>().text = (currentSwing - 1) + "/" + oneStar;
             }
         }
         else if (cs.currentMode == GameMode.gamemode.TOURNAMENT)
@@ -274,9 +272,7 @@ public class UISwingMeterScript : MonoBehaviour {
             }
             else if (GameObject.FindGameObjectWithTag("Player").GetComponent<ballScript>().levelSwitchInProgress)
             {
-                {
-                    swingsText.GetComponent<Text>().text = (currentSwing - 1) + "/" + oneStar;
-                }
+                swingsText.GetComponent<Text>().text = (currentSwing - 1) + "/" + oneStar;
             }
         }
     }
