@@ -192,7 +192,7 @@ public partial class ballScript : NetworkBehaviour
                 heading = Vector3.ClampMagnitude(heading, 10.0f);
 
                 // calculate start and end position for swing line
-                Vector3 start = transform.position + new Vector3(0.0f, 0.0f, 0.0f);
+                Vector3 start = transform.position;
                 lr.SetPosition(0, start);
 
                 Vector3 end = start + Vector3.ClampMagnitude((mousePos - start), 10.0f);
@@ -986,7 +986,7 @@ public partial class ballScript : NetworkBehaviour
             
             
 
-            if (hit_platform_buffer <= 0 && rayColPosition == Vector3.zero && !!hit && hit.gameObject.tag != "Player" && hit.gameObject.layer != LayerMask.NameToLayer("NoTrajectoryCollision"))
+            if (hit_platform_buffer <= 0 && rayColPosition == Vector3.zero && hit && hit.gameObject.tag != "Player" && hit.gameObject.layer != LayerMask.NameToLayer("NoTrajectoryCollision"))
             {
                 z_position = -5;
             }
