@@ -46,11 +46,11 @@ public class UIPlayerAppearanceScript : MonoBehaviour {
             }
             else
             {
-                Achievement tmp = Achievements.getAchievement(achievementID);
-                toLock.Find("PartImage").GetComponent<Image>().sprite = BodyParts.Part(tmp.filename);
-                if (tmp.bodypart == "Body")
+                Achievement achievement = Achievements.getAchievement(achievementID);
+                toLock.Find("PartImage").GetComponent<Image>().sprite = BodyParts.Part(achievement.filename);
+                if (achievement.bodypart == "Body")
                 {
-                    toLock.Find("PartImage2").GetComponent<Image>().sprite = BodyParts.Part(tmp.filename.Replace("Body", "BodyUpper")); //DIRTY HACK
+                    toLock.Find("PartImage2").GetComponent<Image>().sprite = BodyParts.Part(achievement.filename.Replace("Body", "BodyUpper")); //DIRTY HACK
                 }
                 else if (toLock.Find("PartImage2") != null)
                 {

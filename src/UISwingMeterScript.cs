@@ -63,10 +63,10 @@ public class UISwingMeterScript : MonoBehaviour {
 	private void Update () {
         if (currentSwing == oneStar)
         {
-            Vector3 tmp = swingsText.GetComponent<RectTransform>().localScale;
-            tmp.x = Mathf.Sin(Time.time * 3) * 0.18f + 1;
-            tmp.y = Mathf.Sin(Time.time * 3) * 0.18f + 1;
-            swingsText.GetComponent<RectTransform>().localScale = tmp;
+            Vector3 scale = swingsText.GetComponent<RectTransform>().localScale;
+            scale.x = Mathf.Sin(Time.time * 3) * 0.18f + 1;
+            scale.y = Mathf.Sin(Time.time * 3) * 0.18f + 1;
+            swingsText.GetComponent<RectTransform>().localScale = scale;
         }
 	}
 
