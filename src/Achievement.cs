@@ -11,12 +11,12 @@ public class Achievement {
     public bool unlocked;
     public String filename;
 
-    public Achievement(int i, String d, String bp, int pN, String fn, bool unlock = false)
+    public Achievement(int id, String description, String bodypart, int partnumber, String filename, bool unlocked = false)
     {
-        id = i;
-        bodypart = bp;
-        unlocked = unlock;
-        filename = fn;
+        this.id = id;
+        this.bodypart = bodypart;
+        this.unlocked = unlocked;
+        this.filename = filename;
     }
 
     public void unlockAchievement()
